@@ -11,8 +11,8 @@ namespace TalviVel.GC
     public unsafe class TSStreaming
     {
         /// <summary>
-        /// Raw native pointer. Nothing in this class allocates or frees it, so while it stays null
-        /// every method returns -1 without touching the device.
+        /// Raw native pointer, allocated by the constructor through Module1. Nothing in this class
+        /// frees it; while it is null every method returns -1 without touching the device.
         /// </summary>
         private TalviVel.TSStreaming* mpTSStreaming;
         /// <summary>
@@ -20,6 +20,12 @@ namespace TalviVel.GC
         /// while native code may still call it.
         /// </summary>
         private MessageCallbacker mpMessageCallbacker;
+
+        /* Creates the native streaming object */
+        public TSStreaming(string pName)
+        {
+            this.mpTSStreaming = Module1.TSStreaming_create(pName);
+        }
 
         /******************** Controller component ********************/
         /* return value ==> -1: TSStreaming object create fail
@@ -59,12 +65,78 @@ namespace TalviVel.GC
             return -1;
         }
 
+        /* Scan the network for servers; pCount gets how many were found */
+        public int AutoScan(ref int pCount)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_AutoScan(this.mpTSStreaming, ref pCount);
+            }
+
+            return -1;
+        }
+
+        /* pIPaddress gets the pIndex-th server found by AutoScan, in the form connectServer takes */
+        public int GetServerList(ref int pIPaddress, int pIndex)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_GetServerList(this.mpTSStreaming, ref pIPaddress, pIndex);
+            }
+
+            return -1;
+        }
+
         /* disconnect from server */
         public int disconnectServer()
         {
             if (null != this.mpTSStreaming)
             {
                 return Module1.TSStreaming_disconnectServer(this.mpTSStreaming);
+            }
+
+            return -1;
+        }
+
+        /* Firmware date of the connected server: three chars whose codes are year, month and day */
+        public string getVersion()
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_getVersion(this.mpTSStreaming);
+            }
+
+            return "-1";
+        }
+
+        /* pClient: this client's number, pTotal: clients connected to the server */
+        public int getClientNumber(ref int pClient, ref int pTotal)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_getClientNumber(this.mpTSStreaming, ref pClient, ref pTotal);
+            }
+
+            return -1;
+        }
+
+        /* pRes gets the input's resolution code (22: no signal) */
+        public int getResolution(ref int pRes)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_getResolution(this.mpTSStreaming, ref pRes);
+            }
+
+            return -1;
+        }
+
+        /* pFlag: 1 when the input is HDCP-protected */
+        public int getHDCP(ref int pFlag)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_getHDCP(this.mpTSStreaming, ref pFlag);
             }
 
             return -1;
@@ -307,6 +379,38 @@ namespace TalviVel.GC
             return -1;
         }
 
+        /* pStatus: 1 while live streaming runs */
+        public int getRTMP(ref int pStatus)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_getRTMP(this.mpTSStreaming, ref pStatus);
+            }
+
+            return -1;
+        }
+
+        public int setRTMPURL(string pURL)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_setRTMPURL(this.mpTSStreaming, pURL);
+            }
+
+            return -1;
+        }
+
+        /* stream key */
+        public int setRTMPID(string pID)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_setRTMPID(this.mpTSStreaming, pID);
+            }
+
+            return -1;
+        }
+
         /* website:
          * 0: TW
          * 1: USA
@@ -454,6 +558,77 @@ namespace TalviVel.GC
             return -1;
         }
 
+        /* The getSTD calls give back the separate complete TS server's settings */
+        public int getSTDBitrate(ref int pAvg, ref int pMin, ref int pMax)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_getSTDBitrate(this.mpTSStreaming, ref pAvg, ref pMin, ref pMax);
+            }
+
+            return -1;
+        }
+
+        public int getSTDOutputSize(ref int pWidth, ref int pHeight)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_getSTDOutputSize(this.mpTSStreaming, ref pWidth, ref pHeight);
+            }
+
+            return -1;
+        }
+
+        public int getSTDBrightness(ref int pBrightness)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_getSTDBrightness(this.mpTSStreaming, ref pBrightness);
+            }
+
+            return -1;
+        }
+
+        public int getSTDContrast(ref int pContrast)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_getSTDContrast(this.mpTSStreaming, ref pContrast);
+            }
+
+            return -1;
+        }
+
+        public int getSTDHue(ref int pHue)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_getSTDHue(this.mpTSStreaming, ref pHue);
+            }
+
+            return -1;
+        }
+
+        public int getSTDSaturation(ref int pSaturation)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_getSTDSaturation(this.mpTSStreaming, ref pSaturation);
+            }
+
+            return -1;
+        }
+
+        public int getSTDAudioSource(ref int pAudioSource)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_getSTDAudioSource(this.mpTSStreaming, ref pAudioSource);
+            }
+
+            return -1;
+        }
+
         // separate complete TS server's HDCP flag.
         public int setSTDHDCPProtected(int pIsProtected)
         {
@@ -529,6 +704,28 @@ namespace TalviVel.GC
             if(null != this.mpTSStreaming)
             {
                 return Module1.TSStreaming_stopThin(this.mpTSStreaming);
+            }
+
+            return -1;
+        }
+
+        /* Save the current picture as a BMP file */
+        public int snapshot(string pFile)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_snapshot(this.mpTSStreaming, pFile);
+            }
+
+            return -1;
+        }
+
+        /* Record the stream into pFile until stopCapture */
+        public int startCapture(string pFile)
+        {
+            if(null != this.mpTSStreaming)
+            {
+                return Module1.TSStreaming_startCapture(this.mpTSStreaming, pFile);
             }
 
             return -1;

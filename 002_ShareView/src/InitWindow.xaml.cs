@@ -36,6 +36,10 @@ namespace ShareView
                                             out ulong lpTotalNumberOfBytes,
                                             out ulong lpTotalNumberOfFreeBytes);
         public static PanelForm MainPanel;
+        /// <summary>
+        /// False when the box SDK's init finds no device; PanelForm.ScanDevice then exits.
+        /// </summary>
+        public static bool isExistDevice;
         
         public InitWindow()
         {
@@ -57,7 +61,8 @@ namespace ShareView
             string videofolder="";
             string photofolder="";
             RegistryKey regKey;
-            regKey = Registry.CurrentUser.OpenSubKey(RegKey, true);
+            // Created when missing, so the settings written under it later can be saved.
+            regKey = Registry.CurrentUser.CreateSubKey(RegKey);
             if ( regKey != null) {
                 // Values are read with an empty default; only a non-empty string overrides the
                 // defaults above.
@@ -110,6 +115,8 @@ namespace ShareView
             // This window only bootstraps; the visible UI is the main panel.
             this.Hide();
             InitWindow.MainPanel = new PanelForm();
+            // init answers -2 when it can not find any devices.
+            isExistDevice = InitWindow.MainPanel.StreamTSSetup.init(new WindowInteropHelper(this).EnsureHandle()) != -2;
             // Devices are scanned before showing so the panel opens with the list filled.
             InitWindow.MainPanel.ScanDevice();
             InitWindow.MainPanel.Show();

@@ -1019,7 +1019,7 @@ namespace ShareView
                         StreamTSSetup.setHue(SetupWindowSF.tHue);
                         StreamTSSetup.setSaturation(SetupWindowSF.tSaturation);
 
-                        int min = SetupWindowSF.tAvgBitrate * 10 / 7;
+                        int min = SetupWindowSF.tAvgBitrate * 7 / 10;
                         int max = SetupWindowSF.tAvgBitrate * 13 / 10;
                         StreamTSSetup.setBitrate(SetupWindowSF.tAvgBitrate, min, max);
                         StreamTSSetup.setFPS(SetupWindowSF.tFPS);

@@ -807,6 +807,8 @@ namespace ShareView
                             isLoadRTMPSetup = true;
                         }
                         tbLiveStream.Foreground = Brushes.White;
+                        // The grid must leave the LiveStreaming window before it can be shown here.
+                        LiveSetup.Content = null;
                         svLiveStream.Content = LiveSetup.grBase;
                         break;
                 }
