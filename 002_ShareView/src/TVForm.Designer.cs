@@ -218,7 +218,6 @@ namespace ShareView
             this.Text = "Preview";
             this.SizeChanged += new System.EventHandler(this.TVForm_SizeChanged);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.TVForm_FormClosed);
-            this.SizeChanged += new System.EventHandler(this.TVForm_SizeChanged);
             ((System.ComponentModel.ISupportInitialize)(this.borderE)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.borderW)).EndInit();
             this.panelNorth.ResumeLayout(false);
