@@ -74,6 +74,7 @@ namespace ShareView
                 {
                     photofolder = regKey.GetValue("PhotoFolder", "").ToString();
                 }
+                regKey.Close();
             }
             if (videofolder != "")
             {
@@ -104,8 +105,11 @@ namespace ShareView
  
                 MutexSecurity mutexSecurity = new MutexSecurity();
                 // The mutex is held in a field for the process lifetime so the name stays taken
-                // while this instance runs.
-                m = new Mutex(true, "ShareView_MUX");
+                // while this instance runs. If another instance created it in the meantime, this
+                // one exits.
+                m = new Mutex(true, "ShareView_MUX", out createdNew);
+                if (!createdNew)
+                    System.Environment.Exit(0);
             }
             else
             {

@@ -346,12 +346,14 @@ namespace ShareView
                 }
                 else if (WebsiteCombobox.SelectedIndex == 0)
                 {
+                    // The server the user picked stays selected, so its URL is kept.
+                    int selectedServer = ChannelCombobox.SelectedIndex;
                     clearChannelItem();
                     for (int i = 0; i < twitchServerName.Length; i++)
                     {
                         ChannelCombobox.Items.Insert(i, twitchServerName[i]);
                     }
-                    ChannelCombobox.SelectedIndex = 0;
+                    ChannelCombobox.SelectedIndex = Math.Max(selectedServer, 0);
 
                 }
             }
@@ -702,6 +704,7 @@ namespace ShareView
             Stream stream = httpWResp.GetResponseStream();
             StreamReader reader = new StreamReader(stream, encode);
             String text = reader.ReadToEnd();
+            httpWResp.Close();
 
             String data = text;
 
@@ -725,6 +728,8 @@ namespace ShareView
                 {
                     break;
                 }
+                if (channelIndex == ustreamChannel.Length)
+                    Array.Resize(ref ustreamChannel, channelIndex * 2);
                 indexStart = channelIDAddr + channelIDBegin.Length;
                 indexEnd = data.IndexOf(channelIDEnd, indexStart);
                 ustreamChannel[channelIndex].number = data.Substring(indexStart, indexEnd - indexStart);
@@ -785,6 +790,7 @@ namespace ShareView
             Stream stream = httpWResp.GetResponseStream();
             StreamReader reader = new StreamReader(stream, encode);
             String text = reader.ReadToEnd();
+            httpWResp.Close();
 
             String[] splitByComma;
             String[] splitByComma2 = { "\"" };
@@ -840,6 +846,7 @@ namespace ShareView
             Stream stream = httpWResp.GetResponseStream();
             StreamReader reader = new StreamReader(stream, encode);
             String text = reader.ReadToEnd();
+            httpWResp.Close();
 
             String tword = "live_";
 
@@ -888,6 +895,7 @@ namespace ShareView
             Stream stream = httpWResp.GetResponseStream();
             StreamReader reader = new StreamReader(stream, encode);
             String text = reader.ReadToEnd();
+            httpWResp.Close();
 
             xdoc.LoadXml(text);
 
@@ -926,6 +934,7 @@ namespace ShareView
             stream = httpWRespr.GetResponseStream();
             reader = new StreamReader(stream, encode);
             text = reader.ReadToEnd();
+            httpWRespr.Close();
 
             xdoc.LoadXml(text);
 

@@ -46,7 +46,7 @@ namespace ShareView
             NOLive = 5
         };
         [DllImport("KERNEL32.DLL", CharSet = CharSet.Auto, SetLastError = true)]
-        private static extern void OutputDebugString(char[] Text);
+        private static extern void OutputDebugString(string Text);
 
         public SetupWindow SetupWindowSF = new SetupWindow();
         public ShowMessage ShowMessageSF = new ShowMessage();
@@ -190,6 +190,7 @@ namespace ShareView
                     {
                         RegistryKey regLanguage = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Control\\Nls\\Language");
                         LanguageName = regLanguage.GetValue("Default").ToString();
+                        regLanguage.Close();
                     }
                     catch (System.Exception ex)
                     {
@@ -212,6 +213,7 @@ namespace ShareView
                     // to exist.
                     DeviceName = Convert.ToString(TargetRegKey.GetValue("DeviceName", "English"));
                 }
+                TargetRegKey.Close();
             }
             StreamTSSetup = new TalviVel.GC.TSStreaming("Stream");
             LoadImage();
@@ -265,16 +267,16 @@ namespace ShareView
 
 
                         //debug message
-                        OutputDebugString(version.ToCharArray());
+                        OutputDebugString(version);
                         char[] ch = version.ToCharArray();
                         int count = ch.Length;
                         // A version string under three characters is handled like old firmware:
                         // the update message shows and the client count is not read.
                         if (count >= 3)
                         {
-                            OutputDebugString(ch[0].ToString().ToCharArray());
-                            OutputDebugString(ch[1].ToString().ToCharArray());
-                            OutputDebugString(ch[2].ToString().ToCharArray());
+                            OutputDebugString(ch[0].ToString());
+                            OutputDebugString(ch[1].ToString());
+                            OutputDebugString(ch[2].ToString());
                             int Temp1 = ch[0];
                             int Temp2 = ch[1];
                             int Temp3 = ch[2];
@@ -331,7 +333,7 @@ namespace ShareView
                             else
                             {
                                 string debug = "version is ok!!";
-                                OutputDebugString(debug.ToCharArray());
+                                OutputDebugString(debug);
                             }
 
                             StreamTSSetup.getClientNumber(ref SetupWindowSF.ClientNumber, ref SetupWindowSF.TotalClientNumber);
@@ -510,9 +512,9 @@ namespace ShareView
                 StreamTSSetup.getClientNumber(ref SetupWindowSF.ClientNumber, ref SetupWindowSF.TotalClientNumber);
                 lbClientNumber.Content = TalviVelUtility.Utility.GetLanuageString("ShareView", "ShareView") + "(" + SetupWindowSF.ClientNumber + "/" + SetupWindowSF.TotalClientNumber + ")";
 
-                // A positive return counts as a failed poll. The third failure (count above 2)
-                // marks the box as disconnected, and the next tick then takes the rescan branch
-                // below.
+                // A positive return counts as a failed poll. The third failure in a row (count
+                // above 2) marks the box as disconnected, and the next tick then takes the rescan
+                // branch below. A successful poll or a reconnect starts the count again.
                 int ret = StreamTSSetup.getRTMP(ref RTMPStatus);
                 if (ret > 0)
                 {
@@ -533,6 +535,7 @@ namespace ShareView
                     RTMPTimer.Start();
                     return;
                 }
+                RTMPErrorCounts = 0;
                 if (RTMPStatus == 1)
                 {
                     if ((!isShowRemind) && (!imRTMPClickedFlag))
@@ -587,6 +590,7 @@ namespace ShareView
                     lbConnectDevice.Content = TalviVelUtility.Utility.GetLanuageString("HS602", "HS602") + " #1 : " + IpAddress1.ToString();
                     connectServerNumber =0;
                     isConnect = true;
+                    RTMPErrorCounts = 0;
                     LoadConnectImage();
                     // Only 0, 2 and 3 are mapped; any other source value leaves the previous label
                     // text.

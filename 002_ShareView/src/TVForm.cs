@@ -13,7 +13,7 @@ namespace ShareView
 		/// restarts.
 		/// </summary>
 		[DllImport("KERNEL32.DLL", CharSet = CharSet.Auto, SetLastError = true)]
-		static extern void OutputDebugString(char[] Text);
+		static extern void OutputDebugString(string Text);
 
         /// <summary>
         /// CheckRes_Tick compares the int from getResolution against these numbers (EUnknow = 22 in
@@ -101,14 +101,15 @@ namespace ShareView
 			Graphics graphics = this.CreateGraphics();
 			dpiX = graphics.DpiX;
 			dpiY = graphics.DpiY;
-			if (dpiX == 120)
+			graphics.Dispose();
+			if (dpiX != 96)
 			{
 				// SizeForm is a WPF window, so its Left, Top and Width are in 1/96-inch units,
-				// while this form's Left, Width and BorderWidth are in pixels. At 120 DPI the
-				// overlay width is first turned into pixels to find the right edge, and the result
-				// is then turned back into WPF units. Example: Left 100, Width 714, BorderWidth 3
-				// and overlay width 80 give 100 + 714 - 3 - 100 = 711 px, which becomes 711 * 96 /
-				// 120 = 568.8.
+				// while this form's Left, Width and BorderWidth are in pixels. At any DPI other
+				// than 96 the overlay width is first turned into pixels to find the right edge, and
+				// the result is then turned back into WPF units. Example at 120 DPI: Left 100,
+				// Width 714, BorderWidth 3 and overlay width 80 give 100 + 714 - 3 - 100 = 711 px,
+				// which becomes 711 * 96 / 120 = 568.8.
 				SizeForm.Left = this.Left + this.Width - this.BorderWidth - SizeForm.Width*dpiX/96;
 				SizeForm.Left = SizeForm.Left * 96 / dpiX;
 				SizeForm.Top = this.Top + this.BorderWidth;
@@ -116,8 +117,7 @@ namespace ShareView
 			}
 			else
 			{
-				// At any DPI other than 120 the pixel values are used unchanged; at 96 DPI both
-				// unit systems are equal.
+				// At 96 DPI both unit systems are equal, so the pixel values are used unchanged.
 				SizeForm.Left = this.Left + this.Width - this.BorderWidth - SizeForm.Width;
 				SizeForm.Top = this.Top + this.BorderWidth;
 			}
@@ -248,7 +248,8 @@ namespace ShareView
 				Graphics graphics = this.CreateGraphics();
 				dpiX = graphics.DpiX;
 				dpiY = graphics.DpiY;
-				if (dpiX == 120)
+				graphics.Dispose();
+				if (dpiX != 96)
 				{
 					SizeForm.Left = this.Left + this.Width - this.BorderWidth - SizeForm.Width * dpiX / 96;
 					SizeForm.Left = SizeForm.Left * 96 / dpiX;
@@ -291,7 +292,8 @@ namespace ShareView
 				Graphics graphics = this.CreateGraphics();
 				dpiX = graphics.DpiX;
 				dpiY = graphics.DpiY;
-				if (dpiX == 120)
+				graphics.Dispose();
+				if (dpiX != 96)
 				{
 					SizeForm.Left = this.Left + this.Width - this.BorderWidth - SizeForm.Width * dpiX / 96;
 					SizeForm.Left = SizeForm.Left * 96 / dpiX;
@@ -341,7 +343,8 @@ namespace ShareView
 					Graphics graphics = this.CreateGraphics();
 					dpiX = graphics.DpiX;
 					dpiY = graphics.DpiY;
-					if (dpiX == 120)
+					graphics.Dispose();
+					if (dpiX != 96)
 					{
 						SizeForm.Left = this.Left + this.Width - this.BorderWidth - SizeForm.Width * dpiX / 96;
 						SizeForm.Left = SizeForm.Left * 96 / dpiX;
@@ -362,7 +365,8 @@ namespace ShareView
 						Graphics graphics = this.CreateGraphics();
 						dpiX = graphics.DpiX;
 						dpiY = graphics.DpiY;
-						if (dpiX == 120)
+						graphics.Dispose();
+						if (dpiX != 96)
 						{
 							SizeForm.Left = this.Left + this.Width - this.BorderWidth - SizeForm.Width * dpiX/96;
 							SizeForm.Left = SizeForm.Left * 96 / dpiX;
@@ -410,7 +414,8 @@ namespace ShareView
 					Graphics graphics = this.CreateGraphics();
 					dpiX = graphics.DpiX;
 					dpiY = graphics.DpiY;
-					if (dpiX == 120)
+					graphics.Dispose();
+					if (dpiX != 96)
 					{
 						SizeForm.Left = this.Left + this.Width - this.BorderWidth - SizeForm.Width * dpiX / 96;
 						SizeForm.Left = SizeForm.Left * 96 / dpiX;
@@ -428,7 +433,8 @@ namespace ShareView
 						Graphics graphics = this.CreateGraphics();
 						dpiX = graphics.DpiX;
 						dpiY = graphics.DpiY;
-						if (dpiX == 120)
+						graphics.Dispose();
+						if (dpiX != 96)
 						{
 							SizeForm.Left = this.Left + this.Width - this.BorderWidth - SizeForm.Width * dpiX / 96;
 							SizeForm.Left = SizeForm.Left * 96 / dpiX;
@@ -480,7 +486,8 @@ namespace ShareView
 						Graphics graphics = this.CreateGraphics();
 						dpiX = graphics.DpiX;
 						dpiY = graphics.DpiY;
-						if (dpiX == 120)
+						graphics.Dispose();
+						if (dpiX != 96)
 						{
 							SizeForm.Left = this.Left + this.Width - this.BorderWidth - SizeForm.Width * dpiX / 96;
 							SizeForm.Left = SizeForm.Left * 96 / dpiX;
@@ -498,7 +505,8 @@ namespace ShareView
 					Graphics graphics = this.CreateGraphics();
 					dpiX = graphics.DpiX;
 					dpiY = graphics.DpiY;
-					if (dpiX == 120)
+					graphics.Dispose();
+					if (dpiX != 96)
 					{
 						SizeForm.Left = this.Left + this.Width - this.BorderWidth - SizeForm.Width * dpiX / 96;
 						SizeForm.Left = SizeForm.Left * 96 / dpiX;
@@ -549,7 +557,8 @@ namespace ShareView
 						Graphics graphics = this.CreateGraphics();
 						dpiX = graphics.DpiX;
 						dpiY = graphics.DpiY;
-						if (dpiX == 120)
+						graphics.Dispose();
+						if (dpiX != 96)
 						{
 							SizeForm.Left = this.Left + this.Width - this.BorderWidth - SizeForm.Width * dpiX / 96;
 							SizeForm.Left = SizeForm.Left * 96 / dpiX;
@@ -568,7 +577,8 @@ namespace ShareView
 						Graphics graphics = this.CreateGraphics();
 						dpiX = graphics.DpiX;
 						dpiY = graphics.DpiY;
-						if (dpiX == 120)
+						graphics.Dispose();
+						if (dpiX != 96)
 						{
 							SizeForm.Left = this.Left + this.Width - this.BorderWidth - SizeForm.Width * dpiX / 96;
 							SizeForm.Left = SizeForm.Left * 96 / dpiX;
@@ -620,7 +630,8 @@ namespace ShareView
 						Graphics graphics = this.CreateGraphics();
 						dpiX = graphics.DpiX;
 						dpiY = graphics.DpiY;
-						if (dpiX == 120)
+						graphics.Dispose();
+						if (dpiX != 96)
 						{
 							SizeForm.Left = this.Left + this.Width - this.BorderWidth - SizeForm.Width * dpiX / 96;
 							SizeForm.Left = SizeForm.Left * 96 / dpiX;
@@ -639,7 +650,8 @@ namespace ShareView
 						Graphics graphics = this.CreateGraphics();
 						dpiX = graphics.DpiX;
 						dpiY = graphics.DpiY;
-						if (dpiX == 120)
+						graphics.Dispose();
+						if (dpiX != 96)
 						{
 							SizeForm.Left = this.Left + this.Width - this.BorderWidth - SizeForm.Width * dpiX / 96;
 							SizeForm.Left = SizeForm.Left * 96 / dpiX;
@@ -697,13 +709,15 @@ namespace ShareView
 				this.borderNW.BackColor = value;
 			}
 		}
+		int shownBorderWidth;
 		/// <summary>
 		/// Hide borders (setting the Border with to 0).
 		/// </summary>
 		public void HideBorders()
 		{
 			// Width is set to 0 before hiding, so the overlay offset drops to zero. ShowBorders
-			// does not restore the width.
+			// restores the width kept here.
+			shownBorderWidth = this.BorderWidth;
 			this.BorderWidth = 0;
 			this.borderE.Visible = false;
 			this.borderW.Visible = false;
@@ -715,6 +729,7 @@ namespace ShareView
 		/// </summary>
 		public void ShowBorders()
 		{
+			this.BorderWidth = shownBorderWidth;
 			this.borderE.Visible = true;
 			this.borderW.Visible = true;
 			this.panelSouth.Visible = true;
@@ -748,7 +763,8 @@ namespace ShareView
 			Graphics graphics = this.CreateGraphics();
 			dpiX = graphics.DpiX;
 			dpiY = graphics.DpiY;
-			if (dpiX == 120)
+			graphics.Dispose();
+			if (dpiX != 96)
 			{
 				SizeForm.Left = this.Left + this.Width - this.BorderWidth - SizeForm.Width * dpiX / 96;
 				SizeForm.Left = SizeForm.Left * 96 / dpiX;
@@ -773,15 +789,16 @@ namespace ShareView
 			CheckRes.Enabled = false;
 			int CurRes = 0;
 			InitWindow.MainPanel.StreamTSSetup.getResolution(ref CurRes);
-			// EUnknow is treated as "no usable input", and playback is stopped. Playback is
-			// restarted only when a known resolution differs from the one stored on MainPanel.
+			// EUnknow is treated as "no usable input": playback is stopped and EUnknow is stored on
+			// MainPanel. Playback is restarted when a known resolution differs from the stored
+			// one, so also when the signal comes back after a loss.
 			if (CurRes != (int)ResolutionType.EUnknow)
 			{
 				if (InitWindow.MainPanel.CurrentRes != CurRes)
 				{
 					// Change resolution display
 					string msg = "Change Resolution";
-					OutputDebugString(msg.ToCharArray());
+					OutputDebugString(msg);
 					// Stop, record the new resolution, then play, so the graph restarts with the
 					// new input format.
 					InitWindow.MainPanel.StreamTSSetup.stop();
@@ -792,7 +809,7 @@ namespace ShareView
 			else
 			{
 				InitWindow.MainPanel.StreamTSSetup.stop();
-
+				InitWindow.MainPanel.CurrentRes = CurRes;
 			}
 			
 			CheckRes.Enabled = true;
@@ -843,9 +860,10 @@ namespace ShareView
 				Graphics graphics = this.CreateGraphics();
 				dpiX = graphics.DpiX;
 				dpiY = graphics.DpiY;
+				graphics.Dispose();
 				// Moving the window does not raise SizeChanged, so the overlay is repositioned
 				// here as well.
-				if (dpiX == 120)
+				if (dpiX != 96)
 				{
 					SizeForm.Left = this.Left + this.Width - this.BorderWidth - SizeForm.Width * dpiX / 96;
 					SizeForm.Left = SizeForm.Left * 96 / dpiX;

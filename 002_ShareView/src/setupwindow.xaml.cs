@@ -267,6 +267,7 @@ namespace ShareView
                 if (MyReg1 != null)
                 {
                     MyReg1.SetValue("Language", cbMultiLanguage.SelectedValue);
+                    MyReg1.Close();
                     InitWindow.MainPanel.Language = Convert.ToString(cbMultiLanguage.SelectedValue);
                     InitWindow.MainPanel.RestAllLanguage();
                     ResetAllLanguage();
@@ -830,7 +831,10 @@ namespace ShareView
 
                 RegistryKey MyReg1 = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
                 if (MyReg1 != null)
+                {
                     MyReg1.SetValue("PhotoFolder", txPhotoPath.Text);
+                    MyReg1.Close();
+                }
             }
         }
 
@@ -845,7 +849,10 @@ namespace ShareView
 
                 RegistryKey MyReg1 = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
                 if (MyReg1 != null)
+                {
                     MyReg1.SetValue("VideoFolder", txVideoPath.Text);
+                    MyReg1.Close();
+                }
             }
         }
 
@@ -1136,6 +1143,16 @@ namespace ShareView
                     InitWindow.MainPanel.StreamTSSetup.setInputSource((int)SRC.SRC_HDMI);
                     break;
             }
+            // Code 3 is 48KHz and code 2 is 44.1KHz, as GetStatus reads them back.
+            switch (cbInputAudio.SelectedIndex)
+            {
+                case 0:
+                    tAudio = 3;
+                    break;
+                case 1:
+                    tAudio = 2;
+                    break;
+            }
 
             if (cbOutputSize.SelectedIndex == 1)
             {
@@ -1214,6 +1231,7 @@ namespace ShareView
             if (MyReg1 != null)
             {
                 MyReg1.SetValue("Setting", szSetting);
+                MyReg1.Close();
                 return true;
             }
 
@@ -1228,6 +1246,7 @@ namespace ShareView
             if (MyReg1 != null)
             {
                 temp = MyReg1.GetValue("Setting", "").ToString();
+                MyReg1.Close();
                 // A missing or short value leaves every field at the defaults set in the
                 // constructor. Convert.ToInt32 throws FormatException on a field that is not a
                 // number.
@@ -1238,7 +1257,8 @@ namespace ShareView
                     // fields give 17 elements.
                     string[] array = temp.Split(new string[] { "   " }, System.StringSplitOptions.None);
                     // Fifteen fields are required. The frame rate in element 15 is optional, so a
-                    // 15-field string still loads and tFPS keeps its current value.
+                    // 15-field string, with or without the trailing separator, still loads and tFPS
+                    // keeps its current value.
                     if (array.Length >= 15)
                     {
                         tSourceInput = Convert.ToInt32(array[0]);
@@ -1256,7 +1276,7 @@ namespace ShareView
                         tRTMPChannel = array[12];
                         tRTMPUrl = array[13];
                         tRTMPKey = array[14];
-                        if (array.Length > 15)
+                        if (array.Length > 15 && array[15] != "")
                             tFPS = Convert.ToInt32(array[15]);
                         return true;
                     }
