@@ -176,7 +176,7 @@ namespace TalviVel.GC
             // inputs on different boxes. This wrapper does no range or model check.
             if(null != this.mpTSStreaming)
             {
-                return Module1.TSStreaming_setInputSourceThin(this.mpTSStreaming, pInputSource);
+                return Module1.TSStreaming_setInputSource(this.mpTSStreaming, pInputSource);
             }
 
             return -1;
@@ -189,7 +189,7 @@ namespace TalviVel.GC
             // and all three within 384 to 10240, is left to the caller.
             if(null != this.mpTSStreaming)
             {
-                return Module1.TSStreaming_setBitrateThin(this.mpTSStreaming, pAvg, pMin, pMax);
+                return Module1.TSStreaming_setBitrate(this.mpTSStreaming, pAvg, pMin, pMax);
             }
 
             return -1;
@@ -209,7 +209,7 @@ namespace TalviVel.GC
             {
                 // Only the listed width and height pairs are documented. Other pairs reach native
                 // code unchanged.
-                return Module1.TSStreaming_setOutputSizeThin(this.mpTSStreaming, pWidth, pHeight);
+                return Module1.TSStreaming_setOutputSize(this.mpTSStreaming, pWidth, pHeight);
             }
 
             return -1;
@@ -220,7 +220,7 @@ namespace TalviVel.GC
         {
             if(null != this.mpTSStreaming)
             {
-                return Module1.TSStreaming_setBroadcastThin(this.mpTSStreaming, pIsBroadcast);
+                return Module1.TSStreaming_setBroadcast(this.mpTSStreaming, pIsBroadcast);
             }
 
             return -1;
@@ -301,7 +301,7 @@ namespace TalviVel.GC
         {
             if(null != this.mpTSStreaming)
             {
-                return Module1.TSStreaming_setAudioSourceThin(this.mpTSStreaming, pAudioSource);
+                return Module1.TSStreaming_setAudioSource(this.mpTSStreaming, pAudioSource);
             }
 
             return -1;
@@ -350,7 +350,7 @@ namespace TalviVel.GC
         {
             if(null != this.mpTSStreaming)
             {
-                return Module1.TSStreaming_setQualityThin(this.mpTSStreaming, pQualityLevel);
+                return Module1.TSStreaming_setQuality(this.mpTSStreaming, pQualityLevel);
             }
 
             return -1;
@@ -361,7 +361,7 @@ namespace TalviVel.GC
         {
             if(null != this.mpTSStreaming)
             {
-                return Module1.TSStreaming_setFPSThin(this.mpTSStreaming, pFPS);
+                return Module1.TSStreaming_setFPS(this.mpTSStreaming, pFPS);
             }
 
             return -1;
@@ -373,7 +373,7 @@ namespace TalviVel.GC
             {
                 // Takes no parameters. Website and quality for RTMP are set through the separate
                 // setRTMPWebsite and setRTMPQuality calls.
-                return Module1.TSStreaming_setRTMPThin(this.mpTSStreaming);
+                return Module1.TSStreaming_setRTMP(this.mpTSStreaming);
             }
 
             return -1;
@@ -430,7 +430,7 @@ namespace TalviVel.GC
         {
             if (null != this.mpTSStreaming)
             {
-                return Module1.TSStreaming_setRTMPQualityThin(this.mpTSStreaming, pQualityLevel);
+                return Module1.TSStreaming_setRTMPQuality(this.mpTSStreaming, pQualityLevel);
             }
 
             return -1;
@@ -443,7 +443,7 @@ namespace TalviVel.GC
             // server path.
             if(null != this.mpTSStreaming)
             {
-                return Module1.TSStreaming_setSTDBitrateThin(this.mpTSStreaming, pAvg, pMin, pMax);
+                return Module1.TSStreaming_setSTDBitrate(this.mpTSStreaming, pAvg, pMin, pMax);
             }
 
             return -1;
@@ -461,7 +461,7 @@ namespace TalviVel.GC
         {
             if(null != this.mpTSStreaming)
             {
-                return Module1.TSStreaming_setSTDOutputSizeThin(this.mpTSStreaming, pWidth, pHeight);
+                return Module1.TSStreaming_setSTDOutputSize(this.mpTSStreaming, pWidth, pHeight);
             }
 
             return -1;
@@ -669,7 +669,7 @@ namespace TalviVel.GC
         {
             if(null != this.mpTSStreaming)
             {
-                return Module1.TSStreaming_refleshVideoWindowThin(this.mpTSStreaming);
+                return Module1.TSStreaming_refleshVideoWindow(this.mpTSStreaming);
             }
 
             return -1;
@@ -681,7 +681,7 @@ namespace TalviVel.GC
         {
             if(null != this.mpTSStreaming)
             {
-                return Module1.TSStreaming_playThin(this.mpTSStreaming);
+                return Module1.TSStreaming_play(this.mpTSStreaming);
             }
 
             return -1;
@@ -692,7 +692,7 @@ namespace TalviVel.GC
         {
             if(null != this.mpTSStreaming)
             {
-                return Module1.TSStreaming_pauseThin(this.mpTSStreaming);
+                return Module1.TSStreaming_pause(this.mpTSStreaming);
             }
 
             return -1;
@@ -703,7 +703,7 @@ namespace TalviVel.GC
         {
             if(null != this.mpTSStreaming)
             {
-                return Module1.TSStreaming_stopThin(this.mpTSStreaming);
+                return Module1.TSStreaming_stop(this.mpTSStreaming);
             }
 
             return -1;
@@ -736,7 +736,7 @@ namespace TalviVel.GC
         {
             if(null != this.mpTSStreaming)
             {
-                return Module1.TSStreaming_stopCaptureThin(this.mpTSStreaming);
+                return Module1.TSStreaming_stopCapture(this.mpTSStreaming);
             }
 
             return -1;
@@ -748,7 +748,7 @@ namespace TalviVel.GC
             if(null != this.mpTSStreaming)
             {
                 // The volume is not clamped. Documented values run from 0 to 32767.
-                return Module1.TSStreaming_setVolumeThin(this.mpTSStreaming, pVolume);
+                return Module1.TSStreaming_setVolume(this.mpTSStreaming, pVolume);
             }
 
             return -1;

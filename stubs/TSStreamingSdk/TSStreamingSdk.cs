@@ -141,7 +141,7 @@ namespace TalviVel
             return p->InputSource == TSStreaming.HDMI ? p->Signal : TSStreaming.NoSignal;
         }
 
-        public static int TSStreaming_setInputSourceThin(TSStreaming* p, int source)
+        public static int TSStreaming_setInputSource(TSStreaming* p, int source)
         {
             p->InputSource = source;
             return SignalOf(p);
@@ -163,7 +163,7 @@ namespace TalviVel
             return 0;
         }
 
-        public static int TSStreaming_setBitrateThin(TSStreaming* p, int avg, int min, int max)
+        public static int TSStreaming_setBitrate(TSStreaming* p, int avg, int min, int max)
         {
             p->AvgBitrate = avg;
             p->MinBitrate = min;
@@ -171,22 +171,22 @@ namespace TalviVel
             return 0;
         }
 
-        public static int TSStreaming_setOutputSizeThin(TSStreaming* p, int width, int height)
+        public static int TSStreaming_setOutputSize(TSStreaming* p, int width, int height)
         {
             p->Width = width;
             p->Height = height;
             return 0;
         }
 
-        public static int TSStreaming_setBroadcastThin(TSStreaming* p, int value) { p->Broadcast = value; return 0; }
+        public static int TSStreaming_setBroadcast(TSStreaming* p, int value) { p->Broadcast = value; return 0; }
         public static int TSStreaming_setBrightness(TSStreaming* p, int value) { p->Brightness = value; return 0; }
         public static int TSStreaming_setContrast(TSStreaming* p, int value) { p->Contrast = value; return 0; }
         public static int TSStreaming_setHue(TSStreaming* p, int value) { p->Hue = value; return 0; }
         public static int TSStreaming_setSaturation(TSStreaming* p, int value) { p->Saturation = value; return 0; }
-        public static int TSStreaming_setAudioSourceThin(TSStreaming* p, int value) { p->AudioSource = value; return 0; }
-        public static int TSStreaming_setQualityThin(TSStreaming* p, int value) { p->Quality = value; return 0; }
-        public static int TSStreaming_setFPSThin(TSStreaming* p, int value) { p->FPS = value; return 0; }
-        public static int TSStreaming_setVolumeThin(TSStreaming* p, int value) { p->Volume = value; return 0; }
+        public static int TSStreaming_setAudioSource(TSStreaming* p, int value) { p->AudioSource = value; return 0; }
+        public static int TSStreaming_setQuality(TSStreaming* p, int value) { p->Quality = value; return 0; }
+        public static int TSStreaming_setFPS(TSStreaming* p, int value) { p->FPS = value; return 0; }
+        public static int TSStreaming_setVolume(TSStreaming* p, int value) { p->Volume = value; return 0; }
 
         /// <summary>The box has LEDs 0 and 1.</summary>
         public static int TSStreaming_setFlashLED(TSStreaming* p, int led, int onOff)
@@ -208,7 +208,7 @@ namespace TalviVel
 
         /******************** Live streaming (RTMP) ********************/
         /// <summary>Each call turns live streaming on or off in turn.</summary>
-        public static int TSStreaming_setRTMPThin(TSStreaming* p)
+        public static int TSStreaming_setRTMP(TSStreaming* p)
         {
             p->Live = 1 - p->Live;
             return 0;
@@ -239,10 +239,10 @@ namespace TalviVel
         }
 
         public static int TSStreaming_setRTMPWebsite(TSStreaming* p, int value) { p->RTMPWebsite = value; return 0; }
-        public static int TSStreaming_setRTMPQualityThin(TSStreaming* p, int value) { p->RTMPQuality = value; return 0; }
+        public static int TSStreaming_setRTMPQuality(TSStreaming* p, int value) { p->RTMPQuality = value; return 0; }
 
         /******************** Stand-alone (complete TS) server ********************/
-        public static int TSStreaming_setSTDBitrateThin(TSStreaming* p, int avg, int min, int max)
+        public static int TSStreaming_setSTDBitrate(TSStreaming* p, int avg, int min, int max)
         {
             p->STDAvgBitrate = avg;
             p->STDMinBitrate = min;
@@ -258,7 +258,7 @@ namespace TalviVel
             return 0;
         }
 
-        public static int TSStreaming_setSTDOutputSizeThin(TSStreaming* p, int width, int height)
+        public static int TSStreaming_setSTDOutputSize(TSStreaming* p, int width, int height)
         {
             p->STDWidth = width;
             p->STDHeight = height;
@@ -301,12 +301,12 @@ namespace TalviVel
             return 0;
         }
 
-        public static int TSStreaming_refleshVideoWindowThin(TSStreaming* p)
+        public static int TSStreaming_refleshVideoWindow(TSStreaming* p)
         {
             return 0;
         }
 
-        public static int TSStreaming_playThin(TSStreaming* p)
+        public static int TSStreaming_play(TSStreaming* p)
         {
             if (p->Graph == 0)
             {
@@ -316,8 +316,8 @@ namespace TalviVel
             return 0;
         }
 
-        public static int TSStreaming_pauseThin(TSStreaming* p) { p->Playing = 0; return 0; }
-        public static int TSStreaming_stopThin(TSStreaming* p) { p->Playing = 0; return 0; }
+        public static int TSStreaming_pause(TSStreaming* p) { p->Playing = 0; return 0; }
+        public static int TSStreaming_stop(TSStreaming* p) { p->Playing = 0; return 0; }
 
         /// <summary>
         /// Writes the current frame, a black one of the output size last set, as a 24-bit BMP.
@@ -357,12 +357,12 @@ namespace TalviVel
 
         public static int TSStreaming_startCapture(TSStreaming* p, string file)
         {
-            TSStreaming_stopCaptureThin(p);
+            TSStreaming_stopCapture(p);
             p->CaptureFile = GCHandle.ToIntPtr(GCHandle.Alloc(File.Create(file)));
             return 0;
         }
 
-        public static int TSStreaming_stopCaptureThin(TSStreaming* p)
+        public static int TSStreaming_stopCapture(TSStreaming* p)
         {
             if (p->CaptureFile == IntPtr.Zero)
             {
