@@ -83,7 +83,7 @@ namespace ShareView
                 string[] sArray = allVersion.Split(split, StringSplitOptions.None);
                 if (sArray.Length > 1)
                 {                    
-                    sArray[0] = TalviVelUtility.Utility.GetLanuageString("Version", "Version");
+                    sArray[0] = TalviVelUtility.Utility.GetLanguageString("Version", "Version");
                     lbProduct.Content = sArray[0] + sArray[1];
                 }
                 else

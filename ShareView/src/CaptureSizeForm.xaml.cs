@@ -34,8 +34,8 @@ namespace ShareView
 
             // Only the "Max" tooltip is set here; the maximize button's tooltip changes to
             // "Restore" only when the mouse leaves it while the stream window is maximized.
-            imMax.ToolTip = TalviVelUtility.Utility.GetLanuageString("Max", "Max"); 
-            imClose.ToolTip = TalviVelUtility.Utility.GetLanuageString("Close", "Close");
+            imMax.ToolTip = TalviVelUtility.Utility.GetLanguageString("Max", "Max"); 
+            imClose.ToolTip = TalviVelUtility.Utility.GetLanguageString("Close", "Close");
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace ShareView
                 System.Windows.Media.ImageSource imgSource = new BitmapImage(uri);
                 imMax.Source = imgSource;
 
-                imMax.ToolTip = TalviVelUtility.Utility.GetLanuageString("Max", "Max");
+                imMax.ToolTip = TalviVelUtility.Utility.GetLanguageString("Max", "Max");
             }
             else
             {
@@ -101,7 +101,7 @@ namespace ShareView
                 System.Windows.Media.ImageSource imgSource = new BitmapImage(uri);
                 imMax.Source = imgSource;
 
-                imMax.ToolTip = TalviVelUtility.Utility.GetLanuageString("Restore", "Restore"); 
+                imMax.ToolTip = TalviVelUtility.Utility.GetLanguageString("Restore", "Restore"); 
             } 
         }
 

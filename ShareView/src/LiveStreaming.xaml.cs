@@ -18,8 +18,8 @@ namespace ShareView
 {
     public partial class LiveStreaming : Window
     {
-        public static string hello = "YOUR_KEY";
-        public static string world = "YOUR_IV_";
+        public static string desKey = "YOUR_KEY";
+        public static string desIV = "YOUR_IV_";
 
         public bool hu319Flag;
         public int MinBW = 10000;
@@ -229,33 +229,33 @@ namespace ShareView
 
         public void ResetAllLanguage()
         {
-            lbWebSite.Content = TalviVelUtility.Utility.GetLanuageString("Website", "Website");
-            lbURL.Content = TalviVelUtility.Utility.GetLanuageString("URL", "URL");
-            lbStreamKey.Content = TalviVelUtility.Utility.GetLanuageString("StreamKey", "StreamKey");
-            lbBitrate.Content = TalviVelUtility.Utility.GetLanuageString("Bitrate", "Bitrate");
-            lbChannel.Content = TalviVelUtility.Utility.GetLanuageString("Channel", "Channel");
-            lbSaveButton.Content = TalviVelUtility.Utility.GetLanuageString("Save", "Save");
+            lbWebSite.Content = TalviVelUtility.Utility.GetLanguageString("Website", "Website");
+            lbURL.Content = TalviVelUtility.Utility.GetLanguageString("URL", "URL");
+            lbStreamKey.Content = TalviVelUtility.Utility.GetLanguageString("StreamKey", "StreamKey");
+            lbBitrate.Content = TalviVelUtility.Utility.GetLanguageString("Bitrate", "Bitrate");
+            lbChannel.Content = TalviVelUtility.Utility.GetLanguageString("Channel", "Channel");
+            lbSaveButton.Content = TalviVelUtility.Utility.GetLanguageString("Save", "Save");
 
             if (WebsiteCombobox.SelectedIndex != 2)
             {
-                lbUserName.Content = TalviVelUtility.Utility.GetLanuageString("UserName", "UserName");
-                lbPassword.Content = TalviVelUtility.Utility.GetLanuageString("Password", "Password");
+                lbUserName.Content = TalviVelUtility.Utility.GetLanguageString("UserName", "UserName");
+                lbPassword.Content = TalviVelUtility.Utility.GetLanguageString("Password", "Password");
             }
             else
             {
-                lbUserName.Content = TalviVelUtility.Utility.GetLanuageString("StreamURL", "StreamURL");
-                lbPassword.Content = TalviVelUtility.Utility.GetLanuageString("StreamKey", "StreamKey");
+                lbUserName.Content = TalviVelUtility.Utility.GetLanguageString("StreamURL", "StreamURL");
+                lbPassword.Content = TalviVelUtility.Utility.GetLanguageString("StreamKey", "StreamKey");
             }
 
             UstreamHyperlink.Inlines.Clear();
-            UstreamHyperlink.Inlines.Add(TalviVelUtility.Utility.GetLanuageString("Registry Account", "Registry Account"));
+            UstreamHyperlink.Inlines.Add(TalviVelUtility.Utility.GetLanguageString("Registry Account", "Registry Account"));
             TwitchHyperlink.Inlines.Clear();
-            TwitchHyperlink.Inlines.Add(TalviVelUtility.Utility.GetLanuageString("Registry Account", "Registry Account"));
+            TwitchHyperlink.Inlines.Add(TalviVelUtility.Utility.GetLanguageString("Registry Account", "Registry Account"));
             NicoHyperlink.Inlines.Clear();
-            NicoHyperlink.Inlines.Add(TalviVelUtility.Utility.GetLanuageString("Registry Account", "Registry Account"));
-            UstreamGetChannel.Content = TalviVelUtility.Utility.GetLanuageString("GetChannel", "GetChannel");
+            NicoHyperlink.Inlines.Add(TalviVelUtility.Utility.GetLanguageString("Registry Account", "Registry Account"));
+            UstreamGetChannel.Content = TalviVelUtility.Utility.GetLanguageString("GetChannel", "GetChannel");
 
-            WebsiteString[2] = TalviVelUtility.Utility.GetLanuageString("Custom RTMP", "Custom RTMP");
+            WebsiteString[2] = TalviVelUtility.Utility.GetLanguageString("Custom RTMP", "Custom RTMP");
             for (int k = WebsiteCombobox.Items.Count - 1; k >= 0; k--)
             {
                 WebsiteCombobox.Items.RemoveAt(k);
@@ -281,7 +281,7 @@ namespace ShareView
         {
             InitWindow.MainPanel.StreamTSSetup.setRTMPURL(RtmpUrlText.Text);
             InitWindow.MainPanel.StreamTSSetup.setRTMPID(StreamKeyText.Text);
-            MessageString(TalviVelUtility.Utility.GetLanuageString("*******Resolution will be downscaled to 720p, bitrate will be set to 3Mbps *******", "*******Resolution will be downscaled to 720p, bitrate will be set to 3Mbps *******"), 650);
+            MessageString(TalviVelUtility.Utility.GetLanguageString("*******Resolution will be downscaled to 720p, bitrate will be set to 3Mbps *******", "*******Resolution will be downscaled to 720p, bitrate will be set to 3Mbps *******"), 650);
             InitWindow.MainPanel.SetupWindowSF.cbOutputSize.IsEnabled = false;
             InitWindow.MainPanel.SetupWindowSF.cbBitrate.IsEnabled = false;
         }
@@ -407,7 +407,7 @@ namespace ShareView
             RtmpUrlText.Text = RtmpUrlText.Text.Trim();
             StreamKeyText.Text = StreamKeyText.Text.Trim();
 
-            lbSaveButton.Content = TalviVelUtility.Utility.GetLanuageString("Connecting", "Connecting");
+            lbSaveButton.Content = TalviVelUtility.Utility.GetLanguageString("Connecting", "Connecting");
             lbSaveButton.IsEnabled = false;
             connectTimer.Interval = 500;
             connectTimer.Start();
@@ -423,7 +423,7 @@ namespace ShareView
                 if (!ustreamCheckUserNameAndPassword())
                 {
                     lbSaveButton.IsEnabled = true;
-                    lbSaveButton.Content = TalviVelUtility.Utility.GetLanuageString("Save Fail", "Save Fail");
+                    lbSaveButton.Content = TalviVelUtility.Utility.GetLanguageString("Save Fail", "Save Fail");
                     return;
                 }
 
@@ -432,7 +432,7 @@ namespace ShareView
                 if (getUstreamStreamKey() == 0)
                 {
                     lbSaveButton.IsEnabled = true;
-                    lbSaveButton.Content = TalviVelUtility.Utility.GetLanuageString("Save Fail", "Save Fail");
+                    lbSaveButton.Content = TalviVelUtility.Utility.GetLanguageString("Save Fail", "Save Fail");
                     MessageString("Your name and password can not login.", 400);
                     return;
                 }
@@ -453,7 +453,7 @@ namespace ShareView
                 if (!twitchCheckUserNameAndPassword())
                 {
                     lbSaveButton.IsEnabled = true;
-                    lbSaveButton.Content = TalviVelUtility.Utility.GetLanuageString("Save Fail", "Save Fail");
+                    lbSaveButton.Content = TalviVelUtility.Utility.GetLanguageString("Save Fail", "Save Fail");
                     return;
                 }
 
@@ -461,7 +461,7 @@ namespace ShareView
                 if (getTwitchStreamKey() == 0)
                 {
                     lbSaveButton.IsEnabled = true;
-                    lbSaveButton.Content = TalviVelUtility.Utility.GetLanuageString("Save Fail", "Save Fail");
+                    lbSaveButton.Content = TalviVelUtility.Utility.GetLanguageString("Save Fail", "Save Fail");
                     MessageString("Your name and password can not login.", 400);
                     return;
                 }
@@ -480,7 +480,7 @@ namespace ShareView
             url = RtmpUrlText.Text;
             streamKey = StreamKeyText.Text;
 
-            lbSaveButton.Content = TalviVelUtility.Utility.GetLanuageString("SaveFinish", "SaveFinish");
+            lbSaveButton.Content = TalviVelUtility.Utility.GetLanguageString("SaveFinish", "SaveFinish");
 
             InitWindow.MainPanel.SetupWindowSF.tRTMPWebsite = WebsiteCombobox.SelectedIndex;
             InitWindow.MainPanel.SetupWindowSF.tRTMPUsername = UserNameText.Text;
@@ -514,7 +514,7 @@ namespace ShareView
                 RtmpUrlText.IsEnabled = false;
                 StreamKeyText.IsEnabled = false;
 
-                lbChannel.Content = TalviVelUtility.Utility.GetLanuageString("Channel", "Channel");
+                lbChannel.Content = TalviVelUtility.Utility.GetLanguageString("Channel", "Channel");
 
                 ChannelCombobox.Visibility = Visibility.Visible;
                 lbChannel.Visibility = Visibility.Visible;
@@ -539,7 +539,7 @@ namespace ShareView
                 }
                 ChannelCombobox.SelectedIndex = 0;
 
-                lbChannel.Content = TalviVelUtility.Utility.GetLanuageString("Channel", "Channel");
+                lbChannel.Content = TalviVelUtility.Utility.GetLanguageString("Channel", "Channel");
                 ChannelCombobox.Visibility = Visibility.Visible;
                 lbChannel.Visibility = Visibility.Visible;
                 txUstreamLink.Visibility = Visibility.Collapsed;
@@ -639,37 +639,37 @@ namespace ShareView
 
         private void WebsiteCombobox_GotFocus(object sender, RoutedEventArgs e)
         {
-            lbSaveButton.Content = TalviVelUtility.Utility.GetLanuageString("Save", "Save");
+            lbSaveButton.Content = TalviVelUtility.Utility.GetLanguageString("Save", "Save");
             lbSaveButton.IsEnabled = true;
         }
 
         private void UserNameText_GotFocus(object sender, RoutedEventArgs e)
         {
-            lbSaveButton.Content = TalviVelUtility.Utility.GetLanuageString("Save", "Save");
+            lbSaveButton.Content = TalviVelUtility.Utility.GetLanguageString("Save", "Save");
             lbSaveButton.IsEnabled = true;
         }
 
         private void PasswordText_GotFocus(object sender, RoutedEventArgs e)
         {
-            lbSaveButton.Content = TalviVelUtility.Utility.GetLanuageString("Save", "Save");
+            lbSaveButton.Content = TalviVelUtility.Utility.GetLanguageString("Save", "Save");
             lbSaveButton.IsEnabled = true;
         }
 
         private void ChannelCombobox_GotFocus(object sender, RoutedEventArgs e)
         {
-            lbSaveButton.Content = TalviVelUtility.Utility.GetLanuageString("Save", "Save");
+            lbSaveButton.Content = TalviVelUtility.Utility.GetLanguageString("Save", "Save");
             lbSaveButton.IsEnabled = true;
         }
 
         private void RtmpUrlText_GotFocus(object sender, RoutedEventArgs e)
         {
-            lbSaveButton.Content = TalviVelUtility.Utility.GetLanuageString("Save", "Save");
+            lbSaveButton.Content = TalviVelUtility.Utility.GetLanguageString("Save", "Save");
             lbSaveButton.IsEnabled = true;
         }
 
         private void StreamKeyText_GotFocus(object sender, RoutedEventArgs e)
         {
-            lbSaveButton.Content = TalviVelUtility.Utility.GetLanuageString("Save", "Save");
+            lbSaveButton.Content = TalviVelUtility.Utility.GetLanguageString("Save", "Save");
             lbSaveButton.IsEnabled = true;
         }
 
@@ -792,20 +792,20 @@ namespace ShareView
             String text = reader.ReadToEnd();
             httpWResp.Close();
 
-            String[] splitByComma;
-            String[] splitByComma2 = { "\"" };
-            splitByComma = text.Split(splitByComma2, StringSplitOptions.None);
+            String[] splitByQuote;
+            String[] quoteSeparator = { "\"" };
+            splitByQuote = text.Split(quoteSeparator, StringSplitOptions.None);
 
             string strFindStr = "true";
 
             int compareReturn = text.IndexOf(strFindStr);
             if (compareReturn > 0)
             {
-                StreamKeyText.Text = splitByComma[7].Substring(0, ustreamStreamKeyLength);
+                StreamKeyText.Text = splitByQuote[7].Substring(0, ustreamStreamKeyLength);
 
                 String[] splitByBackSlash;
-                String[] splitByBackSlash2 = { "\\" };
-                splitByBackSlash = splitByComma[3].Split(splitByBackSlash2, StringSplitOptions.None);
+                String[] backSlashSeparator = { "\\" };
+                splitByBackSlash = splitByQuote[3].Split(backSlashSeparator, StringSplitOptions.None);
 
                 String url1Temp = "";
 
@@ -823,14 +823,14 @@ namespace ShareView
 
         private int getTwitchStreamKey()
         {
-            CookieContainer UstreamCookies = new CookieContainer();
+            CookieContainer TwitchCookies = new CookieContainer();
             Encoding encode = Encoding.GetEncoding("utf-8");
 
             String queryStream = "http://www.twitch.tv/live/stream_key?login=" + UserNameText.Text + "&password=" + HttpUtility.UrlEncode(PasswordText.Password);
             HttpWebRequest httpWReq = (HttpWebRequest)WebRequest.Create(queryStream);
             httpWReq.Method = "GET";
             httpWReq.KeepAlive = true;
-            httpWReq.CookieContainer = UstreamCookies;
+            httpWReq.CookieContainer = TwitchCookies;
             httpWReq.Timeout = 5000;
             HttpWebResponse httpWResp = null;
             try
@@ -946,21 +946,21 @@ namespace ShareView
                 {
                     if (childNode.Name == "rtmp")
                     {
-                        foreach (XmlNode my in childNode.ChildNodes)
+                        foreach (XmlNode rtmpNode in childNode.ChildNodes)
                         {
-                            if (my.Name == "url")
+                            if (rtmpNode.Name == "url")
                             {
-                                RtmpUrlText.Text = my.InnerText + "?";
+                                RtmpUrlText.Text = rtmpNode.InnerText + "?";
                                 ++allReady;
                             }
-                            else if (my.Name == "stream")
+                            else if (rtmpNode.Name == "stream")
                             {
-                                StreamKeyText.Text = my.InnerText;
+                                StreamKeyText.Text = rtmpNode.InnerText;
                                 ++allReady;
                             }
-                            else if (my.Name == "ticket")
+                            else if (rtmpNode.Name == "ticket")
                             {
-                                RtmpUrlText.Text += my.InnerText;
+                                RtmpUrlText.Text += rtmpNode.InnerText;
                                 ++allReady;
                             }
                         }
@@ -988,7 +988,7 @@ namespace ShareView
                 InitWindow.MainPanel.ShowMessageSF = null;
                 InitWindow.MainPanel.ShowMessageSF = new ShowMessage();
             }
-            String message = TalviVelUtility.Utility.GetLanuageString(msg, msg);
+            String message = TalviVelUtility.Utility.GetLanguageString(msg, msg);
             InitWindow.MainPanel.ShowMessageSF.Width = messageWidth;
             InitWindow.MainPanel.ShowMessageSF.ShowMessageString(message);
             InitWindow.MainPanel.ShowMessageSF.Show();

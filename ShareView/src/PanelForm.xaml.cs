@@ -225,8 +225,8 @@ namespace ShareView
             // nothing after a failed check runs.
             if (InitWindow.isExistDevice == false)
             {
-                string LanuageTemp = TalviVelUtility.Utility.GetLanuageString("No Device is plug in!", "No Device is plug in!");
-                MessageBox.Show(LanuageTemp);
+                string LanguageTemp = TalviVelUtility.Utility.GetLanguageString("No Device is plug in!", "No Device is plug in!");
+                MessageBox.Show(LanguageTemp);
                 Environment.Exit(0);
                 return;
             }   
@@ -237,8 +237,8 @@ namespace ShareView
                 // at least 1,048,576 bit/s.
                 if (!IsNetworkAvailable(1024 * 1024))//1024^2 = 1M
                 {
-                    string LanuageTemp = TalviVelUtility.Utility.GetLanuageString("The Status of Network is disconnect!!", "The Status of Network is disconnect!!");
-                    MessageBox.Show(LanuageTemp);
+                    string LanguageTemp = TalviVelUtility.Utility.GetLanguageString("The Status of Network is disconnect!!", "The Status of Network is disconnect!!");
+                    MessageBox.Show(LanguageTemp);
                     Environment.Exit(0);
                     return;
                 }
@@ -252,14 +252,14 @@ namespace ShareView
                     // IPAddress(byte[]) takes the bytes in the order given. The integer's first
                     // byte in memory (the low byte on x86) therefore becomes the first octet.
                     IPAddress IpAddress = new IPAddress(BitConverter.GetBytes(SetupWindowSF.IPaddress));
-                    SetupWindowSF.cbIPAddress.Items.Add(TalviVelUtility.Utility.GetLanuageString("HS602", "HS602") + " #"+ (Index+1).ToString() + " : "+ IpAddress.ToString());
+                    SetupWindowSF.cbIPAddress.Items.Add(TalviVelUtility.Utility.GetLanguageString("HS602", "HS602") + " #"+ (Index+1).ToString() + " : "+ IpAddress.ToString());
                 }
                 // Whatever the scan finds, the panel connects to the first entry only.
                 if (SetupWindowSF.IPcount > 0)
                 {
                         IPAddress IpAddress1 = new IPAddress(BitConverter.GetBytes(SetupWindowSF.tIPaddress[0]));
                         StreamTSSetup.connectServer(SetupWindowSF.tIPaddress[0]);
-                        lbConnectDevice.Content = TalviVelUtility.Utility.GetLanuageString("HS602", "HS602") + " #1 : " + IpAddress1.ToString();
+                        lbConnectDevice.Content = TalviVelUtility.Utility.GetLanguageString("HS602", "HS602") + " #1 : " + IpAddress1.ToString();
                         connectServerNumber = 0;
                         isConnect = true;
                         LoadConnectImage();
@@ -277,35 +277,35 @@ namespace ShareView
                             OutputDebugString(ch[0].ToString());
                             OutputDebugString(ch[1].ToString());
                             OutputDebugString(ch[2].ToString());
-                            int Temp1 = ch[0];
-                            int Temp2 = ch[1];
-                            int Temp3 = ch[2];
+                            int versionYear = ch[0];
+                            int versionMonth = ch[1];
+                            int versionDay = ch[2];
                             bool CheckVersionFlag = true;
                             // The first three characters of the version string are compared by
                             // their character codes, as year, month and day, against the base
                             // values. Only firmware older than the base sets the flag; an equal or
                             // newer one passes.
-                            if (Temp1 > (int)SetupWindowSF.versionYearBase)
+                            if (versionYear > (int)SetupWindowSF.versionYearBase)
                             {
                                 CheckVersionFlag = false;
                             }
-                            else if (Temp1 < (int)SetupWindowSF.versionYearBase)
+                            else if (versionYear < (int)SetupWindowSF.versionYearBase)
                             {
                                 CheckVersionFlag = true;
                             }
-                            else if (Temp2 > (int)SetupWindowSF.versionMonthBase)
+                            else if (versionMonth > (int)SetupWindowSF.versionMonthBase)
                             {
                                 CheckVersionFlag = false;
                             }
-                            else if (Temp2 < SetupWindowSF.versionMonthBase)
+                            else if (versionMonth < SetupWindowSF.versionMonthBase)
                             {
                                 CheckVersionFlag = true;
                             }
-                            else if (Temp3 > SetupWindowSF.versionDayBase)
+                            else if (versionDay > SetupWindowSF.versionDayBase)
                             {
                                 CheckVersionFlag = false;
                             }
-                            else if (Temp3 < SetupWindowSF.versionDayBase)
+                            else if (versionDay < SetupWindowSF.versionDayBase)
                             {
                                 CheckVersionFlag = true;
                             }
@@ -318,13 +318,13 @@ namespace ShareView
 
                             // Concatenates the decimal character codes, so codes 24, 1 and 15 give
                             // "24115".
-                            SetupWindowSF.FWVersion = Temp1.ToString() + Temp2.ToString() + Temp3.ToString();
+                            SetupWindowSF.FWVersion = versionYear.ToString() + versionMonth.ToString() + versionDay.ToString();
                             if (CheckVersionFlag == true)
                             {
-                                lbClientNumber.Content = TalviVelUtility.Utility.GetLanuageString("ShareView", "ShareView");
+                                lbClientNumber.Content = TalviVelUtility.Utility.GetLanguageString("ShareView", "ShareView");
 
-                                string LanuageTemp = TalviVelUtility.Utility.GetLanuageString("FW_NEED_UPDATE", "Please update to the latest firmware for better user experience");
-                                MessageBox.Show(LanuageTemp);
+                                string LanguageTemp = TalviVelUtility.Utility.GetLanguageString("FW_NEED_UPDATE", "Please update to the latest firmware for better user experience");
+                                MessageBox.Show(LanguageTemp);
                                 // isConnect is already true here, so the 2-second poll still runs
                                 // and refreshes the client label after this early return.
                                 return;
@@ -337,14 +337,14 @@ namespace ShareView
                             }
 
                             StreamTSSetup.getClientNumber(ref SetupWindowSF.ClientNumber, ref SetupWindowSF.TotalClientNumber);
-                            lbClientNumber.Content = TalviVelUtility.Utility.GetLanuageString("ShareView", "ShareView") + "(" + SetupWindowSF.ClientNumber + "/" + SetupWindowSF.TotalClientNumber + ")";
+                            lbClientNumber.Content = TalviVelUtility.Utility.GetLanguageString("ShareView", "ShareView") + "(" + SetupWindowSF.ClientNumber + "/" + SetupWindowSF.TotalClientNumber + ")";
                         }
                         else
                         {
-                            lbClientNumber.Content = TalviVelUtility.Utility.GetLanuageString("ShareView", "ShareView");
+                            lbClientNumber.Content = TalviVelUtility.Utility.GetLanguageString("ShareView", "ShareView");
 
-                            string LanuageTemp = TalviVelUtility.Utility.GetLanuageString("FW_NEED_UPDATE", "Please update to the latest firmware for better user experience");
-                            MessageBox.Show(LanuageTemp);
+                            string LanguageTemp = TalviVelUtility.Utility.GetLanguageString("FW_NEED_UPDATE", "Please update to the latest firmware for better user experience");
+                            MessageBox.Show(LanguageTemp);
                             return;
                         }
                     
@@ -352,7 +352,7 @@ namespace ShareView
                 else
                 {
                     StreamTSSetup.getClientNumber(ref SetupWindowSF.ClientNumber, ref SetupWindowSF.TotalClientNumber);
-                    lbClientNumber.Content = TalviVelUtility.Utility.GetLanuageString("ShareView", "ShareView");
+                    lbClientNumber.Content = TalviVelUtility.Utility.GetLanguageString("ShareView", "ShareView");
                 }
             }
         }
@@ -361,18 +361,18 @@ namespace ShareView
         /// Re-reads the localized labels and rebuilds the box list from the last scan's count,
         /// without scanning again. When any box was found, it also reconnects to the first one.
         /// </summary>
-        public void RestAllLanguage()
+        public void ResetAllLanguage()
         {
-            lbLive.Content = TalviVelUtility.Utility.GetLanuageString("Live", "Live");
-            string TempString = TalviVelUtility.Utility.GetLanuageString("Device", "Device");
+            lbLive.Content = TalviVelUtility.Utility.GetLanguageString("Live", "Live");
+            string TempString = TalviVelUtility.Utility.GetLanguageString("Device", "Device");
             TempString += ":";
             lbDevice.Content = TempString;
 
-            TempString = TalviVelUtility.Utility.GetLanuageString("SourceInput", "SourceInput");
+            TempString = TalviVelUtility.Utility.GetLanguageString("SourceInput", "SourceInput");
             TempString += ":";
             lbSourceInput.Content = TempString;
 
-            TempString = TalviVelUtility.Utility.GetLanuageString("Mode", "Mode");
+            TempString = TalviVelUtility.Utility.GetLanguageString("Mode", "Mode");
             TempString += ":";
             lbMode.Content = TempString;
 
@@ -382,7 +382,7 @@ namespace ShareView
                 StreamTSSetup.GetServerList(ref SetupWindowSF.IPaddress, Index);
                 SetupWindowSF.tIPaddress[Index] = SetupWindowSF.IPaddress;
                 IPAddress IpAddress = new IPAddress(BitConverter.GetBytes(SetupWindowSF.IPaddress));
-                SetupWindowSF.cbIPAddress.Items.Add(TalviVelUtility.Utility.GetLanuageString("HS602", "HS602") + " #" + (Index + 1).ToString() + " : " + IpAddress.ToString());
+                SetupWindowSF.cbIPAddress.Items.Add(TalviVelUtility.Utility.GetLanguageString("HS602", "HS602") + " #" + (Index + 1).ToString() + " : " + IpAddress.ToString());
             }
             SetupWindowSF.cbIPAddress.SelectedIndex = 0;
 
@@ -390,12 +390,12 @@ namespace ShareView
             {
                 IPAddress IpAddress1 = new IPAddress(BitConverter.GetBytes(SetupWindowSF.tIPaddress[0]));
                 StreamTSSetup.connectServer(SetupWindowSF.tIPaddress[0]);
-                lbConnectDevice.Content = TalviVelUtility.Utility.GetLanuageString("HS602", "HS602") + " #1 : " + IpAddress1.ToString();
+                lbConnectDevice.Content = TalviVelUtility.Utility.GetLanguageString("HS602", "HS602") + " #1 : " + IpAddress1.ToString();
                 connectServerNumber = 0;
                 isConnect = true;
                 LoadConnectImage();
                 StreamTSSetup.getClientNumber(ref SetupWindowSF.ClientNumber, ref SetupWindowSF.TotalClientNumber);
-                lbClientNumber.Content = TalviVelUtility.Utility.GetLanuageString("ShareView", "ShareView") + "(" + SetupWindowSF.ClientNumber + "/" + SetupWindowSF.TotalClientNumber + ")";
+                lbClientNumber.Content = TalviVelUtility.Utility.GetLanguageString("ShareView", "ShareView") + "(" + SetupWindowSF.ClientNumber + "/" + SetupWindowSF.TotalClientNumber + ")";
             }
         }
 
@@ -510,7 +510,7 @@ namespace ShareView
             if (isConnect == true)
             {
                 StreamTSSetup.getClientNumber(ref SetupWindowSF.ClientNumber, ref SetupWindowSF.TotalClientNumber);
-                lbClientNumber.Content = TalviVelUtility.Utility.GetLanuageString("ShareView", "ShareView") + "(" + SetupWindowSF.ClientNumber + "/" + SetupWindowSF.TotalClientNumber + ")";
+                lbClientNumber.Content = TalviVelUtility.Utility.GetLanguageString("ShareView", "ShareView") + "(" + SetupWindowSF.ClientNumber + "/" + SetupWindowSF.TotalClientNumber + ")";
 
                 // A positive return counts as a failed poll. The third failure in a row (count
                 // above 2) marks the box as disconnected, and the next tick then takes the rescan
@@ -523,13 +523,13 @@ namespace ShareView
                     {
                         isConnect = false;
 
-                        InitWindow.MainPanel.lbConnectDevice.Content = TalviVelUtility.Utility.GetLanuageString("No Device", "No Device");
-                        InitWindow.MainPanel.lbSourceStatus.Content = TalviVelUtility.Utility.GetLanuageString("Can not connect.", "Can not connect.");
+                        InitWindow.MainPanel.lbConnectDevice.Content = TalviVelUtility.Utility.GetLanguageString("No Device", "No Device");
+                        InitWindow.MainPanel.lbSourceStatus.Content = TalviVelUtility.Utility.GetLanguageString("Can not connect.", "Can not connect.");
                         // -1 marks that no resolution is known once the connection is dropped.
                         currentResolution = -1;
 
-                        string temp = TalviVelUtility.Utility.GetLanuageString("Please check your network connection.", "Please check your network connection.");
-                        string warning = TalviVelUtility.Utility.GetLanuageString("Warning", "Warning");
+                        string temp = TalviVelUtility.Utility.GetLanguageString("Please check your network connection.", "Please check your network connection.");
+                        string warning = TalviVelUtility.Utility.GetLanguageString("Warning", "Warning");
                         MessageBox.Show(temp, warning);
                     }
                     RTMPTimer.Start();
@@ -561,7 +561,7 @@ namespace ShareView
                     // When live is not running, this overwrites the counts written at the top of
                     // the tick. The (n/total) form therefore stays on screen only while live is
                     // running.
-                    lbClientNumber.Content = TalviVelUtility.Utility.GetLanuageString("ShareView", "ShareView");
+                    lbClientNumber.Content = TalviVelUtility.Utility.GetLanguageString("ShareView", "ShareView");
                     imRTMPLed.Visibility = Visibility.Hidden;
                     SetupWindowSF.cbBitrate.IsEnabled = true;
                     UpdateCaptureStatus(eCaptureStatus.NOLive);
@@ -580,14 +580,14 @@ namespace ShareView
                     StreamTSSetup.GetServerList(ref SetupWindowSF.IPaddress,Index);
                     SetupWindowSF.tIPaddress[Index] = SetupWindowSF.IPaddress;
                     IPAddress IpAddress = new IPAddress(BitConverter.GetBytes(SetupWindowSF.IPaddress));
-                    SetupWindowSF.cbIPAddress.Items.Add(TalviVelUtility.Utility.GetLanuageString("HS602", "HS602") + " #" + (Index+1).ToString() + " : " + IpAddress.ToString());
+                    SetupWindowSF.cbIPAddress.Items.Add(TalviVelUtility.Utility.GetLanguageString("HS602", "HS602") + " #" + (Index+1).ToString() + " : " + IpAddress.ToString());
                 }
 
                 if (SetupWindowSF.IPcount > 0)
                 {
                     IPAddress IpAddress1 = new IPAddress(BitConverter.GetBytes(SetupWindowSF.tIPaddress[0]));
                     StreamTSSetup.connectServer(SetupWindowSF.tIPaddress[0]);
-                    lbConnectDevice.Content = TalviVelUtility.Utility.GetLanuageString("HS602", "HS602") + " #1 : " + IpAddress1.ToString();
+                    lbConnectDevice.Content = TalviVelUtility.Utility.GetLanguageString("HS602", "HS602") + " #1 : " + IpAddress1.ToString();
                     connectServerNumber =0;
                     isConnect = true;
                     RTMPErrorCounts = 0;
@@ -660,8 +660,8 @@ namespace ShareView
                     Recording(0);
                     imRecordLed.Visibility = Visibility.Hidden;
                     //for bug id: 13: Light of recording was go out and StopRecord fail
-                    string temp = TalviVelUtility.Utility.GetLanuageString("Device ran out of storage space. Stop recording.", "Device ran out of storage space. Stop recording.");
-                    string warning = TalviVelUtility.Utility.GetLanuageString("Warning", "Warning");
+                    string temp = TalviVelUtility.Utility.GetLanguageString("Device ran out of storage space. Stop recording.", "Device ran out of storage space. Stop recording.");
+                    string warning = TalviVelUtility.Utility.GetLanguageString("Warning", "Warning");
                     MessageBox.Show(temp, warning);
                 }
         }
@@ -736,7 +736,7 @@ namespace ShareView
             // clients get a deferred warning.
             if (SetupWindowSF.ClientNumber > 1)
             {
-                ErrorMessage = TalviVelUtility.Utility.GetLanuageString("Only the 1st-connected ShareView can operate this.", "Only the 1st-connected ShareView can operate this.");
+                ErrorMessage = TalviVelUtility.Utility.GetLanguageString("Only the 1st-connected ShareView can operate this.", "Only the 1st-connected ShareView can operate this.");
                 HandleAllErrorTimer.Start();
                 
                 return;
@@ -750,14 +750,14 @@ namespace ShareView
                 {
                     if (SetupWindowSF.tSourceInput == 2)
                     {
-                        string temp = TalviVelUtility.Utility.GetLanuageString("Please check the input of YPbPr.", "Please check the input of YPbPr.");
-                        string warning = TalviVelUtility.Utility.GetLanuageString("Warning", "Warning");
+                        string temp = TalviVelUtility.Utility.GetLanguageString("Please check the input of YPbPr.", "Please check the input of YPbPr.");
+                        string warning = TalviVelUtility.Utility.GetLanguageString("Warning", "Warning");
                         MessageBox.Show(temp, warning);
                     }
                     else
                     {
-                        string temp = TalviVelUtility.Utility.GetLanuageString("Please check the input of HDMI.", "Please check the input of HDMI.");
-                        string warning = TalviVelUtility.Utility.GetLanuageString("Warning", "Warning");
+                        string temp = TalviVelUtility.Utility.GetLanguageString("Please check the input of HDMI.", "Please check the input of HDMI.");
+                        string warning = TalviVelUtility.Utility.GetLanguageString("Warning", "Warning");
                         MessageBox.Show(temp, warning);
                     }
                     return;
@@ -776,7 +776,7 @@ namespace ShareView
             }
             else if(isPlay)
              {
-                ErrorMessage = TalviVelUtility.Utility.GetLanuageString("To turn on Live Stream, you have to close preview windows first.", "To turn on Live Stream, you have to close preview windows first.");
+                ErrorMessage = TalviVelUtility.Utility.GetLanguageString("To turn on Live Stream, you have to close preview windows first.", "To turn on Live Stream, you have to close preview windows first.");
                 HandleAllErrorTimer.Start();
                 return;
             }
@@ -786,7 +786,7 @@ namespace ShareView
                 StreamTSSetup.getHDCP(ref isEncrypt);
                 if (isEncrypt == 1)
                 {
-                    ErrorMessage = TalviVelUtility.Utility.GetLanuageString("Cannot do Live Stream with HDCP content.", "Cannot do Live Stream with HDCP content.");
+                    ErrorMessage = TalviVelUtility.Utility.GetLanguageString("Cannot do Live Stream with HDCP content.", "Cannot do Live Stream with HDCP content.");
                     HandleAllErrorTimer.Start();
                     return;
                 }
@@ -807,7 +807,7 @@ namespace ShareView
                 }
                 else
                 {
-                    ErrorMessage = TalviVelUtility.Utility.GetLanuageString("Cannot get RTMP information. Please check the UserName and Password.", "Cannot get RTMP information. Please check the UserName and Password.");
+                    ErrorMessage = TalviVelUtility.Utility.GetLanguageString("Cannot get RTMP information. Please check the UserName and Password.", "Cannot get RTMP information. Please check the UserName and Password.");
                     HandleAllErrorTimer.Start();
                 }
             }
@@ -819,8 +819,8 @@ namespace ShareView
             // box until the click handler has returned. ErrorMessage is shared, so when two errors
             // are raised before the tick only the last one is shown.
             HandleAllErrorTimer.Stop();
-            string temp = TalviVelUtility.Utility.GetLanuageString(ErrorMessage, ErrorMessage);
-            string warning = TalviVelUtility.Utility.GetLanuageString("Warning", "Warning");
+            string temp = TalviVelUtility.Utility.GetLanguageString(ErrorMessage, ErrorMessage);
+            string warning = TalviVelUtility.Utility.GetLanguageString("Warning", "Warning");
             MessageBox.Show(temp, warning);
         }
 
@@ -891,7 +891,7 @@ namespace ShareView
                 if(DriveFreeBytes(InitWindow.VideoFolder) < RecordNotEnoughSpace)
                 {
                     //for bug id:13: Light of recording was go out and StopRecord fail
-                    ErrorMessage = TalviVelUtility.Utility.GetLanuageString("Device ran out of storage space. Stop recording.", "Device ran out of storage space. Stop recording.");
+                    ErrorMessage = TalviVelUtility.Utility.GetLanguageString("Device ran out of storage space. Stop recording.", "Device ran out of storage space. Stop recording.");
                     HandleAllErrorTimer.Start();
                     return;
                 }
@@ -1005,14 +1005,14 @@ namespace ShareView
                         {
                             if (SetupWindowSF.tSourceInput == 2)
                             {
-                                string temp = TalviVelUtility.Utility.GetLanuageString("Please check the input of YPbPr.", "Please check the input of YPbPr.");
-                                string warning = TalviVelUtility.Utility.GetLanuageString("Warning", "Warning");
+                                string temp = TalviVelUtility.Utility.GetLanguageString("Please check the input of YPbPr.", "Please check the input of YPbPr.");
+                                string warning = TalviVelUtility.Utility.GetLanguageString("Warning", "Warning");
                                 MessageBox.Show(temp, warning);
                             }
                             else
                             {
-                                string temp = TalviVelUtility.Utility.GetLanuageString("Please check the input of HDMI.", "Please check the input of HDMI.");
-                                string warning = TalviVelUtility.Utility.GetLanuageString("Warning", "Warning");
+                                string temp = TalviVelUtility.Utility.GetLanguageString("Please check the input of HDMI.", "Please check the input of HDMI.");
+                                string warning = TalviVelUtility.Utility.GetLanguageString("Warning", "Warning");
                                 MessageBox.Show(temp, warning);
                             }
                             return;
@@ -1034,8 +1034,8 @@ namespace ShareView
                         StreamTSSetup.getResolution(ref ret);
                         if (ret == 22)
                         {
-                            string temp = TalviVelUtility.Utility.GetLanuageString("Can not detect any input!! Please check the device!!", "Can not detect any input!! Please check the device!!");
-                            string warning = TalviVelUtility.Utility.GetLanuageString("Warning", "Warning");
+                            string temp = TalviVelUtility.Utility.GetLanguageString("Can not detect any input!! Please check the device!!", "Can not detect any input!! Please check the device!!");
+                            string warning = TalviVelUtility.Utility.GetLanguageString("Warning", "Warning");
                             MessageBox.Show(temp, warning);
                             return;
                         }
@@ -1104,7 +1104,7 @@ namespace ShareView
         {
             if (SetupWindowSF.ClientNumber > 1)
             {
-                ErrorMessage = TalviVelUtility.Utility.GetLanuageString("Only the 1st-connected ShareView can access setting page.", "Only the 1st-connected ShareView can access setting page.");
+                ErrorMessage = TalviVelUtility.Utility.GetLanguageString("Only the 1st-connected ShareView can access setting page.", "Only the 1st-connected ShareView can access setting page.");
                 HandleAllErrorTimer.Start();
                 return;
             }
@@ -1119,8 +1119,8 @@ namespace ShareView
                 ret = StreamTSSetup.setInputSource(3);
                 if (ret == 22)
                 {
-                    string temp = TalviVelUtility.Utility.GetLanuageString("Please check the input of HDMI.", "Please check the input of HDMI.");
-                    string warning = TalviVelUtility.Utility.GetLanuageString("Warning", "Warning");
+                    string temp = TalviVelUtility.Utility.GetLanguageString("Please check the input of HDMI.", "Please check the input of HDMI.");
+                    string warning = TalviVelUtility.Utility.GetLanguageString("Warning", "Warning");
                     MessageBox.Show(temp, warning);
                 }
             }
@@ -1129,8 +1129,8 @@ namespace ShareView
                 ret = StreamTSSetup.setInputSource(2);
                 if (ret == 22)
                 {
-                    string temp = TalviVelUtility.Utility.GetLanuageString("Please check the input of YPbPr.", "Please check the input of YPbPr.");
-                    string warning = TalviVelUtility.Utility.GetLanuageString("Warning", "Warning");
+                    string temp = TalviVelUtility.Utility.GetLanguageString("Please check the input of YPbPr.", "Please check the input of YPbPr.");
+                    string warning = TalviVelUtility.Utility.GetLanguageString("Warning", "Warning");
                     MessageBox.Show(temp, warning);
                 }
             }
@@ -1509,7 +1509,7 @@ namespace ShareView
                             isCaptureMode = false;
                             CaptureTimer.Stop();
                             lbRecordTime.Visibility = Visibility.Hidden;
-                            lbCurrentMode.Content = TalviVelUtility.Utility.GetLanuageString("Play", "Play");
+                            lbCurrentMode.Content = TalviVelUtility.Utility.GetLanguageString("Play", "Play");
                             imRecordLed.Visibility = Visibility.Hidden;
                             isPlay = true;
                             LoadPlayImage();
@@ -1529,7 +1529,7 @@ namespace ShareView
                             ImageSource isTemp = new BitmapImage(uri);
                             imRecordLed.Source = isTemp;
                             imRecordLed.Visibility = Visibility.Visible;
-                            lbCurrentMode.Content =  TalviVelUtility.Utility.GetLanuageString("Record", "Record");
+                            lbCurrentMode.Content =  TalviVelUtility.Utility.GetLanguageString("Record", "Record");
                             break;
                         }
                     // Live running enables the setup button again, even if SetupButton disabled it
@@ -1537,7 +1537,7 @@ namespace ShareView
                     // isCaptureMode and the timers alone.
                     case eCaptureStatus.LiveIsRunning:
                         {
-                            lbCurrentMode.Content =  TalviVelUtility.Utility.GetLanuageString("Live is running", "Live is running");
+                            lbCurrentMode.Content =  TalviVelUtility.Utility.GetLanguageString("Live is running", "Live is running");
                             //for bug ID 25: Cannot turn off Setup button after clicking stop button when 2 OB connect to 1 device
                             imSetup.IsEnabled = true;
                             break;
@@ -1547,11 +1547,11 @@ namespace ShareView
                         {
                             if (isCapture == true)
                             {
-                                lbCurrentMode.Content = TalviVelUtility.Utility.GetLanuageString("Record", "Record");
+                                lbCurrentMode.Content = TalviVelUtility.Utility.GetLanguageString("Record", "Record");
                             }
                             else if (isPlay)
                             {
-                                lbCurrentMode.Content = TalviVelUtility.Utility.GetLanuageString("Play", "Play");
+                                lbCurrentMode.Content = TalviVelUtility.Utility.GetLanguageString("Play", "Play");
                             }
                             else
                             {
@@ -1575,7 +1575,7 @@ namespace ShareView
                 ShowMessageSF = null;
                 ShowMessageSF = new ShowMessage();
             }
-            string tempString =TalviVelUtility.Utility.GetLanuageString(msg, msg);
+            string tempString =TalviVelUtility.Utility.GetLanguageString(msg, msg);
             ShowMessageSF.Width = messageWidth;
             ShowMessageSF.ShowMessageString(tempString);
             ShowMessageSF.Show();

@@ -261,15 +261,15 @@ namespace ShareView
             // the registry or relabel the UI.
             if (nochange == false)
             {
-                RegistryKey MyReg1 = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+                RegistryKey regKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
 
                 // With no registry key, the choice is neither saved nor applied.
-                if (MyReg1 != null)
+                if (regKey != null)
                 {
-                    MyReg1.SetValue("Language", cbMultiLanguage.SelectedValue);
-                    MyReg1.Close();
+                    regKey.SetValue("Language", cbMultiLanguage.SelectedValue);
+                    regKey.Close();
                     InitWindow.MainPanel.Language = Convert.ToString(cbMultiLanguage.SelectedValue);
-                    InitWindow.MainPanel.RestAllLanguage();
+                    InitWindow.MainPanel.ResetAllLanguage();
                     ResetAllLanguage();
                 }
             }
@@ -277,28 +277,28 @@ namespace ShareView
 
         public void ResetAllLanguage()
         {
-            gbColor.Header = Utility.GetLanuageString("Color", "Color");
-            btDefault.Content = Utility.GetLanuageString("Default", "Default");
-            btCancel.Content = Utility.GetLanuageString("Cancel", "Cancel");
-            btApply.Content = Utility.GetLanuageString("Save", "Save");
-            lbBitrate.Content = Utility.GetLanuageString("Bitrate", "Bitrate");
-            lbBrightness.Content = Utility.GetLanuageString("Brightness", "Brightness");
-            lbContrast.Content = Utility.GetLanuageString("Contrast", "Contrast");
-            lbHue.Content = Utility.GetLanuageString("Hue", "Hue");
-            lbSaturation.Content = Utility.GetLanuageString("Saturation", "Saturation");
-            lbInputSource.Content = Utility.GetLanuageString("Input Source", "Input Source");
-            lbPhotoPath.Content = Utility.GetLanuageString("Photo Path", "Photo Path");
-            lbVideoPath.Content = Utility.GetLanuageString("Video Path", "Video Path");
-            lbOutputSize.Content = Utility.GetLanuageString("OutputSize", "OutputSize");
-            btVideoPath.Content = Utility.GetLanuageString("Browse", "Browse");
-            btPhotoPath.Content = Utility.GetLanuageString("Browse", "Browse");
-            tbRxSetting.Header = Utility.GetLanuageString("RX Setting", "RX Setting");
-            tbTxSetting.Header = Utility.GetLanuageString("TX Setting", "TX Setting");
-            tbLiveStream.Header = Utility.GetLanuageString("Live Stream Setting", "Live Stream Setting");
-            lbLanguage.Content = Utility.GetLanuageString("Language", "Language");
+            gbColor.Header = Utility.GetLanguageString("Color", "Color");
+            btDefault.Content = Utility.GetLanguageString("Default", "Default");
+            btCancel.Content = Utility.GetLanguageString("Cancel", "Cancel");
+            btApply.Content = Utility.GetLanguageString("Save", "Save");
+            lbBitrate.Content = Utility.GetLanguageString("Bitrate", "Bitrate");
+            lbBrightness.Content = Utility.GetLanguageString("Brightness", "Brightness");
+            lbContrast.Content = Utility.GetLanguageString("Contrast", "Contrast");
+            lbHue.Content = Utility.GetLanguageString("Hue", "Hue");
+            lbSaturation.Content = Utility.GetLanguageString("Saturation", "Saturation");
+            lbInputSource.Content = Utility.GetLanguageString("Input Source", "Input Source");
+            lbPhotoPath.Content = Utility.GetLanguageString("Photo Path", "Photo Path");
+            lbVideoPath.Content = Utility.GetLanguageString("Video Path", "Video Path");
+            lbOutputSize.Content = Utility.GetLanguageString("OutputSize", "OutputSize");
+            btVideoPath.Content = Utility.GetLanguageString("Browse", "Browse");
+            btPhotoPath.Content = Utility.GetLanguageString("Browse", "Browse");
+            tbRxSetting.Header = Utility.GetLanguageString("RX Setting", "RX Setting");
+            tbTxSetting.Header = Utility.GetLanguageString("TX Setting", "TX Setting");
+            tbLiveStream.Header = Utility.GetLanguageString("Live Stream Setting", "Live Stream Setting");
+            lbLanguage.Content = Utility.GetLanguageString("Language", "Language");
 
             LiveSetup.ResetAllLanguage();
-            InitWindow.MainPanel.RestAllLanguage();
+            InitWindow.MainPanel.ResetAllLanguage();
         }
 
         public void initialLanguage()
@@ -674,8 +674,8 @@ namespace ShareView
                         if (YPbPrRes != 22)
                         {
                             YPbPrRes = status;
-                            string content = Utility.GetLanuageString("Please check the input of YPbPr.", "Please check the input of YPbPr.");
-                            string title = Utility.GetLanuageString("Warning", "Warning");
+                            string content = Utility.GetLanguageString("Please check the input of YPbPr.", "Please check the input of YPbPr.");
+                            string title = Utility.GetLanguageString("Warning", "Warning");
                             MessageBox.Show(content, title);
                         }
                         YPbPrRes = status;
@@ -685,8 +685,8 @@ namespace ShareView
                         if (HDMIRes != 22)
                         {
                             HDMIRes = status;
-                            string content = Utility.GetLanuageString("Please check the input of HDMI.", "Please check the input of HDMI.");
-                            string title = Utility.GetLanuageString("Warning", "Warning");
+                            string content = Utility.GetLanguageString("Please check the input of HDMI.", "Please check the input of HDMI.");
+                            string title = Utility.GetLanguageString("Warning", "Warning");
                             MessageBox.Show(content, title);                        
                         }
                         HDMIRes = status;
@@ -740,14 +740,14 @@ namespace ShareView
                 // GetBytes uses the machine's byte order. On a little-endian PC the first octet
                 // must be in the low byte: 0x0101A8C0 shows as 192.168.1.1.
                 IPAddress x = new IPAddress(System.BitConverter.GetBytes(IPaddress));
-                cbIPAddress.Items.Add(Utility.GetLanuageString("HS602", "HS602")+" #" + (i + 1).ToString() + " : " + x.ToString() );
+                cbIPAddress.Items.Add(Utility.GetLanguageString("HS602", "HS602")+" #" + (i + 1).ToString() + " : " + x.ToString() );
             }
 
             if (IPcount > 0)
             {
                 cbIPAddress.SelectedIndex = 0;
                 IPAddress x = new IPAddress(System.BitConverter.GetBytes(tIPaddress[0]));
-                InitWindow.MainPanel.lbConnectDevice.Content = Utility.GetLanuageString("HS602", "HS602") + " #1" + " : " + x.ToString();
+                InitWindow.MainPanel.lbConnectDevice.Content = Utility.GetLanguageString("HS602", "HS602") + " #1" + " : " + x.ToString();
 
                 InitWindow.MainPanel.connectServerNumber = 0;
                 InitWindow.MainPanel.isConnect = true;
@@ -770,14 +770,14 @@ namespace ShareView
                 InitWindow.MainPanel.StreamTSSetup.GetServerList(ref IPaddress, i);
                 tIPaddress[i] = IPaddress;
                 IPAddress x = new IPAddress(System.BitConverter.GetBytes(IPaddress));
-                cbIPAddress.Items.Add(Utility.GetLanuageString("HS602", "HS602") + " #" + (i + 1).ToString() + " : " + x.ToString());
+                cbIPAddress.Items.Add(Utility.GetLanguageString("HS602", "HS602") + " #" + (i + 1).ToString() + " : " + x.ToString());
             }
 
             if (IPcount > 0)
             {
                 cbIPAddress.SelectedIndex = 0;
                 IPAddress x = new IPAddress(System.BitConverter.GetBytes(tIPaddress[0]));
-                InitWindow.MainPanel.lbConnectDevice.Content = Utility.GetLanuageString("HS602", "HS602") + " #1" + " : " + x.ToString();
+                InitWindow.MainPanel.lbConnectDevice.Content = Utility.GetLanguageString("HS602", "HS602") + " #1" + " : " + x.ToString();
 
                 InitWindow.MainPanel.connectServerNumber = 0;
                 InitWindow.MainPanel.isConnect = true;
@@ -820,38 +820,38 @@ namespace ShareView
 
         void btPhotoPath_Click(object sender, RoutedEventArgs e)
         {
-            System.Windows.Forms.FolderBrowserDialog FolderBotton_Bode = new System.Windows.Forms.FolderBrowserDialog();
+            System.Windows.Forms.FolderBrowserDialog folderDialog = new System.Windows.Forms.FolderBrowserDialog();
 
             // The folder takes effect and is written to the registry at once, without waiting for
             // Save.
-            if (FolderBotton_Bode.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            if (folderDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                txPhotoPath.Text = FolderBotton_Bode.SelectedPath;
+                txPhotoPath.Text = folderDialog.SelectedPath;
                 InitWindow.PhotoFolder = txPhotoPath.Text;
 
-                RegistryKey MyReg1 = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
-                if (MyReg1 != null)
+                RegistryKey regKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+                if (regKey != null)
                 {
-                    MyReg1.SetValue("PhotoFolder", txPhotoPath.Text);
-                    MyReg1.Close();
+                    regKey.SetValue("PhotoFolder", txPhotoPath.Text);
+                    regKey.Close();
                 }
             }
         }
 
         void btVideoPath_Click(object sender, RoutedEventArgs e)
         {
-            System.Windows.Forms.FolderBrowserDialog FolderBotton_Bode = new System.Windows.Forms.FolderBrowserDialog();
+            System.Windows.Forms.FolderBrowserDialog folderDialog = new System.Windows.Forms.FolderBrowserDialog();
 
-            if (FolderBotton_Bode.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            if (folderDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                txVideoPath.Text = FolderBotton_Bode.SelectedPath;
+                txVideoPath.Text = folderDialog.SelectedPath;
                 InitWindow.VideoFolder = txVideoPath.Text;
 
-                RegistryKey MyReg1 = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
-                if (MyReg1 != null)
+                RegistryKey regKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+                if (regKey != null)
                 {
-                    MyReg1.SetValue("VideoFolder", txVideoPath.Text);
-                    MyReg1.Close();
+                    regKey.SetValue("VideoFolder", txVideoPath.Text);
+                    regKey.Close();
                 }
             }
         }
@@ -1224,14 +1224,14 @@ namespace ShareView
                     + tRTMPWebsite + "   " + tRTMPUsername + "   " + tRTMPPassword + "   "
                     + tAudio + "   " + tRTMPChannel + "   " + tRTMPUrl + "   " + tRTMPKey + "   " + tFPS+"   ";
 
-            RegistryKey MyReg1 = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            RegistryKey regKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
 
             // Without the registry key nothing is written and false is returned. The key is never
             // created here.
-            if (MyReg1 != null)
+            if (regKey != null)
             {
-                MyReg1.SetValue("Setting", szSetting);
-                MyReg1.Close();
+                regKey.SetValue("Setting", szSetting);
+                regKey.Close();
                 return true;
             }
 
@@ -1240,13 +1240,13 @@ namespace ShareView
 
         public bool GetAllSetting()
         {
-            RegistryKey MyReg1 = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            RegistryKey regKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
 
             string temp = "";
-            if (MyReg1 != null)
+            if (regKey != null)
             {
-                temp = MyReg1.GetValue("Setting", "").ToString();
-                MyReg1.Close();
+                temp = regKey.GetValue("Setting", "").ToString();
+                regKey.Close();
                 // A missing or short value leaves every field at the defaults set in the
                 // constructor. Convert.ToInt32 throws FormatException on a field that is not a
                 // number.

@@ -31,7 +31,7 @@ namespace ShareView
         public void ShowMessageString(string msg)
         {
             lbMessage.Content = msg;
-            btApply.Content = TalviVelUtility.Utility.GetLanuageString("OK", "OK"); 
+            btApply.Content = TalviVelUtility.Utility.GetLanguageString("OK", "OK"); 
         }
     }
 }

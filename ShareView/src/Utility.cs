@@ -10,7 +10,7 @@ namespace TalviVelUtility
         /// Language\&lt;language&gt;.ini beside the program. The fallback is given while there is no
         /// main panel yet, and when the file or the key is missing.
         /// </summary>
-        public static string GetLanuageString(string key, string fallback)
+        public static string GetLanguageString(string key, string fallback)
         {
             if (InitWindow.MainPanel == null)
             {
