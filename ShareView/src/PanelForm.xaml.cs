@@ -599,10 +599,10 @@ namespace ShareView
                         case 0:
                             InitWindow.MainPanel.lbSourceStatus.Content = "VGA";
                             break;
-                        case 2:
+                        case (int)SetupWindow.SRC.SRC_YPbPr:
                             InitWindow.MainPanel.lbSourceStatus.Content = "YPbPr";
                             break;
-                        case 3:
+                        case (int)SetupWindow.SRC.SRC_HDMI:
                             InitWindow.MainPanel.lbSourceStatus.Content = "HDMI";
                             break;
                    }
@@ -744,11 +744,11 @@ namespace ShareView
             if (SetupWindowSF.ClientNumber <= 1)
             {
                 int tRet = StreamTSSetup.setInputSource(SetupWindowSF.tSourceInput);
-                // A return of 22 is taken as a problem with the selected input. Source 2 gets the
-                // YPbPr message; every other source value gets the HDMI one.
-                if (tRet == 22)
+                // A return of EUnknow is taken as a problem with the selected input. YPbPr gets
+                // the YPbPr message; every other source value gets the HDMI one.
+                if (tRet == (int)SetupWindow.Resolution.EUnknow)
                 {
-                    if (SetupWindowSF.tSourceInput == 2)
+                    if (SetupWindowSF.tSourceInput == (int)SetupWindow.SRC.SRC_YPbPr)
                     {
                         string temp = TalviVelUtility.Utility.GetLanguageString("Please check the input of YPbPr.", "Please check the input of YPbPr.");
                         string warning = TalviVelUtility.Utility.GetLanguageString("Warning", "Warning");
@@ -996,14 +996,14 @@ namespace ShareView
                     
                     // Only the first-connected client pushes its input, size, picture, bitrate and
                     // frame-rate settings to the box. Later clients only check the box's
-                    // resolution, where 22 means no input was detected, and then preview with
+                    // resolution, where EUnknow means no input was detected, and then preview with
                     // whatever the box is set to.
                     if (SetupWindowSF.ClientNumber <= 1)
                     {
                         int ret = StreamTSSetup.setInputSource(SetupWindowSF.tSourceInput);
-                        if (ret == 22)
+                        if (ret == (int)SetupWindow.Resolution.EUnknow)
                         {
-                            if (SetupWindowSF.tSourceInput == 2)
+                            if (SetupWindowSF.tSourceInput == (int)SetupWindow.SRC.SRC_YPbPr)
                             {
                                 string temp = TalviVelUtility.Utility.GetLanguageString("Please check the input of YPbPr.", "Please check the input of YPbPr.");
                                 string warning = TalviVelUtility.Utility.GetLanguageString("Warning", "Warning");
@@ -1032,7 +1032,7 @@ namespace ShareView
                     {
                         int ret = 0;
                         StreamTSSetup.getResolution(ref ret);
-                        if (ret == 22)
+                        if (ret == (int)SetupWindow.Resolution.EUnknow)
                         {
                             string temp = TalviVelUtility.Utility.GetLanguageString("Can not detect any input!! Please check the device!!", "Can not detect any input!! Please check the device!!");
                             string warning = TalviVelUtility.Utility.GetLanguageString("Warning", "Warning");
@@ -1116,8 +1116,8 @@ namespace ShareView
             int ret = 0;
             if (SetupWindowSF.cbInputSource.SelectedIndex == 1)
             {
-                ret = StreamTSSetup.setInputSource(3);
-                if (ret == 22)
+                ret = StreamTSSetup.setInputSource((int)SetupWindow.SRC.SRC_HDMI);
+                if (ret == (int)SetupWindow.Resolution.EUnknow)
                 {
                     string temp = TalviVelUtility.Utility.GetLanguageString("Please check the input of HDMI.", "Please check the input of HDMI.");
                     string warning = TalviVelUtility.Utility.GetLanguageString("Warning", "Warning");
@@ -1126,8 +1126,8 @@ namespace ShareView
             }
             else
             {
-                ret = StreamTSSetup.setInputSource(2);
-                if (ret == 22)
+                ret = StreamTSSetup.setInputSource((int)SetupWindow.SRC.SRC_YPbPr);
+                if (ret == (int)SetupWindow.Resolution.EUnknow)
                 {
                     string temp = TalviVelUtility.Utility.GetLanguageString("Please check the input of YPbPr.", "Please check the input of YPbPr.");
                     string warning = TalviVelUtility.Utility.GetLanguageString("Warning", "Warning");

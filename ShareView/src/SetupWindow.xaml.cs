@@ -667,11 +667,11 @@ namespace ShareView
                     //show warning
                     if (cbInputSource.SelectedIndex == 0)
                     {
-                        // 22 is the ordinal of Resolution.EUnknow. The warning shows only when the
-                        // last stored status for this source was not EUnknow, so re-selecting a
-                        // source that is still unplugged does not warn again. The fields start at
-                        // 0, so the first unknown result always warns.
-                        if (YPbPrRes != 22)
+                        // The warning shows only when the last stored status for this source was
+                        // not EUnknow, so re-selecting a source that is still unplugged does not
+                        // warn again. The fields start at 0, so the first unknown result always
+                        // warns.
+                        if (YPbPrRes != (int)Resolution.EUnknow)
                         {
                             YPbPrRes = status;
                             string content = Utility.GetLanguageString("Please check the input of YPbPr.", "Please check the input of YPbPr.");
@@ -682,7 +682,7 @@ namespace ShareView
                     }
                     else
                     {
-                        if (HDMIRes != 22)
+                        if (HDMIRes != (int)Resolution.EUnknow)
                         {
                             HDMIRes = status;
                             string content = Utility.GetLanguageString("Please check the input of HDMI.", "Please check the input of HDMI.");
