@@ -102,8 +102,6 @@ namespace ShareView
             }
             if (createdNew)
             {
- 
-                MutexSecurity mutexSecurity = new MutexSecurity();
                 // The mutex is held in a field for the process lifetime so the name stays taken
                 // while this instance runs. If another instance created it in the meantime, this
                 // one exits.

@@ -129,9 +129,7 @@ namespace ShareView
             }
 
             string strDef = "abcdefghijklmnopqrstuvwxyz";
-            string tUrl = strDef;
-
-            tUrl = InitWindow.MainPanel.SetupWindowSF.tRTMPUrl;
+            string tUrl = InitWindow.MainPanel.SetupWindowSF.tRTMPUrl;
             if (tUrl == strDef)
             {
                 RtmpUrlText.Text = "";
@@ -142,8 +140,7 @@ namespace ShareView
             }
 
             strDef = "01234567890123456789";
-            string tKey = strDef;
-            tKey = InitWindow.MainPanel.SetupWindowSF.tRTMPKey;
+            string tKey = InitWindow.MainPanel.SetupWindowSF.tRTMPKey;
             if (tKey == strDef)
             {
                 StreamKeyText.Text = "";
@@ -153,9 +150,7 @@ namespace ShareView
                 StreamKeyText.Text = tKey;
             }
 
-            strDef = "01234567890123456789";
-            string tUsername = strDef;
-            tUsername = InitWindow.MainPanel.SetupWindowSF.tRTMPUsername;
+            string tUsername = InitWindow.MainPanel.SetupWindowSF.tRTMPUsername;
             if (tUsername == strDef)
             {
                 UserNameText.Text = "";
@@ -165,9 +160,7 @@ namespace ShareView
                 UserNameText.Text = tUsername;
             }
 
-            strDef = "01234567890123456789";
-            String tPassword = strDef;
-            tPassword = InitWindow.MainPanel.SetupWindowSF.tRTMPPassword;
+            String tPassword = InitWindow.MainPanel.SetupWindowSF.tRTMPPassword;
             if (tPassword == strDef)
             {
                 PasswordText.Password = "";
@@ -177,9 +170,7 @@ namespace ShareView
                 PasswordText.Password = tPassword;
             }
 
-            strDef = "abcdefghijklmnopqrstuvwxyz";
-            String tUrlName = strDef;
-            tUrlName = InitWindow.MainPanel.SetupWindowSF.tRTMPChannel;
+            String tUrlName = InitWindow.MainPanel.SetupWindowSF.tRTMPChannel;
             if (UserNameText.Text.Length > 0)
             {
                 if (WebsiteCombobox.SelectedIndex == 1)
@@ -706,8 +697,6 @@ namespace ShareView
             String text = reader.ReadToEnd();
             httpWResp.Close();
 
-            String data = text;
-
             int channelIndex = 0;
             string channelIDBegin = "<id>";
             string channelIDEnd = "</id>";
@@ -723,7 +712,7 @@ namespace ShareView
 
             while (true)
             {
-                channelIDAddr = data.IndexOf(channelIDBegin, loopIndex);
+                channelIDAddr = text.IndexOf(channelIDBegin, loopIndex);
                 if (channelIDAddr == -1)
                 {
                     break;
@@ -731,16 +720,16 @@ namespace ShareView
                 if (channelIndex == ustreamChannel.Length)
                     Array.Resize(ref ustreamChannel, channelIndex * 2);
                 indexStart = channelIDAddr + channelIDBegin.Length;
-                indexEnd = data.IndexOf(channelIDEnd, indexStart);
-                ustreamChannel[channelIndex].number = data.Substring(indexStart, indexEnd - indexStart);
+                indexEnd = text.IndexOf(channelIDEnd, indexStart);
+                ustreamChannel[channelIndex].number = text.Substring(indexStart, indexEnd - indexStart);
 
                 loopIndex = indexEnd;
 
-                channelNameAddr = data.IndexOf(channelNameBegin, loopIndex);
+                channelNameAddr = text.IndexOf(channelNameBegin, loopIndex);
                 indexStart = channelNameAddr + channelNameBegin.Length;
-                indexEnd = data.IndexOf(channelNameEnd, indexStart);
+                indexEnd = text.IndexOf(channelNameEnd, indexStart);
 
-                ustreamChannel[channelIndex].channelName = data.Substring(indexStart, indexEnd - indexStart);
+                ustreamChannel[channelIndex].channelName = text.Substring(indexStart, indexEnd - indexStart);
 
                 loopIndex = indexEnd;
                 channelIndex++;
@@ -751,7 +740,7 @@ namespace ShareView
 
         private int getUstreamStreamKey()
         {
-            byte[] tdata = System.Text.Encoding.Default.GetBytes(PasswordText.Password.ToCharArray());
+            byte[] tdata = System.Text.Encoding.Default.GetBytes(PasswordText.Password);
             byte[] encdata;
             SHA1 sha = new SHA1CryptoServiceProvider();
             encdata = sha.ComputeHash(tdata);
@@ -985,7 +974,6 @@ namespace ShareView
             else
             {
                 InitWindow.MainPanel.ShowMessageSF.Close();
-                InitWindow.MainPanel.ShowMessageSF = null;
                 InitWindow.MainPanel.ShowMessageSF = new ShowMessage();
             }
             String message = TalviVelUtility.Utility.GetLanguageString(msg, msg);

@@ -285,15 +285,15 @@ namespace ShareView
                             // their character codes, as year, month and day, against the base
                             // values. Only firmware older than the base sets the flag; an equal or
                             // newer one passes.
-                            if (versionYear > (int)SetupWindowSF.versionYearBase)
+                            if (versionYear > SetupWindowSF.versionYearBase)
                             {
                                 CheckVersionFlag = false;
                             }
-                            else if (versionYear < (int)SetupWindowSF.versionYearBase)
+                            else if (versionYear < SetupWindowSF.versionYearBase)
                             {
                                 CheckVersionFlag = true;
                             }
-                            else if (versionMonth > (int)SetupWindowSF.versionMonthBase)
+                            else if (versionMonth > SetupWindowSF.versionMonthBase)
                             {
                                 CheckVersionFlag = false;
                             }
@@ -332,8 +332,7 @@ namespace ShareView
                             }
                             else
                             {
-                                string debug = "version is ok!!";
-                                OutputDebugString(debug);
+                                OutputDebugString("version is ok!!");
                             }
 
                             StreamTSSetup.getClientNumber(ref SetupWindowSF.ClientNumber, ref SetupWindowSF.TotalClientNumber);
@@ -496,8 +495,7 @@ namespace ShareView
 
         private void slVolume_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-             int vol=0;
-             vol = Convert.ToInt16(slVolume.Value);
+             int vol = Convert.ToInt16(slVolume.Value);
               setVolume(vol);
         }
 
@@ -1178,7 +1176,6 @@ namespace ShareView
             else
             {
                 af.Close();
-                af = null;
                 af = new AboutForm();
             }
             af.Show();
@@ -1378,10 +1375,7 @@ namespace ShareView
         /// </summary>
         public void DoSnapshot()
         {
-             DateTime tDate;
-             tDate = new DateTime();
-             tDate = DateTime.Now;
-             String toutDate = tDate.ToString("yyyyMMdd_HHmmss", CultureInfo.CreateSpecificCulture("en-US"));
+             String toutDate = DateTime.Now.ToString("yyyyMMdd_HHmmss", CultureInfo.CreateSpecificCulture("en-US"));
 
             String fileName = InitWindow.PhotoFolder + "\\" + toutDate;
             if (File.Exists(fileName + ".bmp") == true)
@@ -1440,13 +1434,9 @@ namespace ShareView
                 }
                 else
                 {
-                    DateTime tDate;
-                    tDate = new DateTime();
-
-                    tDate = DateTime.Now;
                     // The en-US culture keeps the Gregorian calendar and Western digits in the
                     // file name, whatever the user's regional settings.
-                    String toutDate = tDate.ToString("yyyyMMdd_HHmmss", CultureInfo.CreateSpecificCulture("en-US"));
+                    String toutDate = DateTime.Now.ToString("yyyyMMdd_HHmmss", CultureInfo.CreateSpecificCulture("en-US"));
                     String fileName = InitWindow.VideoFolder + "\\" + toutDate;
                     // Names clash when two recordings start in the same second. At most two "_1"
                     // steps are added, giving name, name_1 and name_1_1.
@@ -1572,7 +1562,6 @@ namespace ShareView
             else
             {
                 ShowMessageSF.Close();
-                ShowMessageSF = null;
                 ShowMessageSF = new ShowMessage();
             }
             string tempString =TalviVelUtility.Utility.GetLanguageString(msg, msg);

@@ -313,7 +313,7 @@ namespace ShareView
 
                 for (int i = 1; i < ListCount + 1; i++)
                 {
-                    string languageName = Convert.ToString(MyFile.GetStrValue("List", i.ToString(), "English"));
+                    string languageName = MyFile.GetStrValue("List", i.ToString(), "English");
                     if (languageName == InitWindow.MainPanel.Language)
                     {
                         cbMultiLanguage.SelectedIndex = (i - 1);
@@ -350,7 +350,7 @@ namespace ShareView
             
             int curWidth=0,curHeight=0,curFPS=0;
             //Timer ok, show target
-            switch ((int)resType)
+            switch (resType)
             {
                 case (int)Resolution.E1024_768_DVI:
                     InitWindow.MainPanel.lbSourceStatus.Content = "HDMI - 1024x768";
@@ -1166,7 +1166,7 @@ namespace ShareView
 
             // Range around the average. For 3000 the minimum is 2100 and the maximum is 3900.
             tMinBitrate = Convert.ToInt32(tAvgBitrate * 0.7);
-            tMaxBitrate = Convert.ToInt32((double)tAvgBitrate * 1.3);
+            tMaxBitrate = Convert.ToInt32(tAvgBitrate * 1.3);
 
             // 30 fps is kept when the source rate is not one of the listed rates. An example is 0
             // before the first successful resolution poll.
@@ -1209,8 +1209,6 @@ namespace ShareView
             else
             {
                 InitWindow.MainPanel.ShowMessageSF.Close();
-                InitWindow.MainPanel.ShowMessageSF = null;
-
                 InitWindow.MainPanel.ShowMessageSF = new ShowMessage();
             }
         }

@@ -797,8 +797,7 @@ namespace ShareView
 				if (InitWindow.MainPanel.CurrentRes != CurRes)
 				{
 					// Change resolution display
-					string msg = "Change Resolution";
-					OutputDebugString(msg);
+					OutputDebugString("Change Resolution");
 					// Stop, record the new resolution, then play, so the graph restarts with the
 					// new input format.
 					InitWindow.MainPanel.StreamTSSetup.stop();

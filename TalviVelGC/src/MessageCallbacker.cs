@@ -32,7 +32,6 @@ namespace TalviVel.GC
 
         public MessageCallbacker(MessageCall pMessageCallback)
         {
-            mpWrapper = null;
             mpMessageCallback = pMessageCallback;
             mpWrapper = new Delegate_Wrapper();
             // The delegate must stay referenced through mpWrapper for as long as native code may
